@@ -1,10 +1,6 @@
 using UnityEngine;
-using Evlenex.Systems.Animation;
 using Evlenex.Systems.EventHandling;
-using Evlenex.Systems.Managers;
-using Engine.Core.Animation;
 using Engine.Core.Graphics;
-using Engine.Systems.Managers;
 using Engine.Systems.EventDispatcherSystem;
 using Engine.Systems.SpriteAnimation;
 

@@ -3,7 +3,6 @@ using Evlenex.Systems;
 using Engine.Systems.GUISys;
 using Engine.Systems.LocalAssets;
 using Engine.Systems.EventDispatcherSystem;
-using Engine.Systems.Audio;
 using Engine.Library.Utilities;
 using Engine.Core.Graphics;
 

@@ -6,7 +6,6 @@ using UnityEngine;
 
 using System.Xml;
 
-using Evlenex.Systems.Managers;
 using Engine.Systems;
 
 

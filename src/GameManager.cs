@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Engine.Systems;
-using Engine.Systems.TweenSys;
-using Engine.Systems.TouchSys;
 using Engine.Systems.LocalAssets;
 using Engine.Systems.GUISys;
 
@@ -10,7 +8,6 @@ using Game.Systems;
 using Game.UserData;
 using Game.UserInterface;
 using Game.GameObjects;
-using Game.UserInterface.Pages;
 using Game.UserInterface.SpecialWindows;
 using Game.UserInterface.PopUps;
 using Game.GameObjects.Controllers;

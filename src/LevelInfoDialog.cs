@@ -3,16 +3,8 @@ using Engine.Systems.GUISys;
 using Engine.Library.Utilities;
 using Evlenex.Library.Utilities;
 using Evlenex.Systems.EventHandling;
-using Evlenex.Systems.AssetManagement;
 using Evlenex.Systems.SceneManagerSystem;
-using Evlenex.Systems.StateSystem;
-using Evlenex.Systems.TimeSystem;
-using Evlenex.Systems.MotionSystem;
-using Evlenex.Systems.MotionSystem.Motions;
 using Engine.Systems.LocalAssets;
-using Engine.Systems.WwwAssets;
-using Engine.Systems.RendererSystems;
-using Evlenex.Library.DataStructures;
 using Engine.Systems.EventDispatcherSystem;
 
 public class LevelInfoDialog : GUIWindow

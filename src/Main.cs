@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using Engine.Systems.LocalAssets;
 using Engine.Systems;
-using Engine.Core.Audio;
 using Engine.Systems.GUISys;
 using Engine.Core.Graphics;
 using Engine.Library.Utilities;

@@ -8,8 +8,6 @@ namespace Game.GameObjects {
     using Engine.Library.GUIElements;
     using Engine.Systems.LocalAssets;
     using Evlenex.Systems.Audio;
-    using Evlenex.Audio;
-    using Game.GameObjects.LevelObjects;
     using UnityEngine;
     using System.Collections.Generic;
     using Game.Systems;

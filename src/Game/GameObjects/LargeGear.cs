@@ -1,9 +1,9 @@
 using UnityEngine;
+using Game.UserInterface;
 using System.Collections.Generic;
 using Game.Systems;
 using Game.UserData;
 using Evlenex.Library.Utilities;
-using Evlenex.Library.DataStructures;
 using Engine.Systems.LocalAssets;
 using Engine.Systems.GUISys;
 using Game.UserInterface.SpecialWindows;

@@ -5,7 +5,6 @@ using Engine.Systems.EventDispatcherSystem;
 using Engine.Library.Utilities;
 using Engine.Core.Graphics;
 using Engine.Systems.LocalAssets;
-using Engine.Core.Animation;
 using Evlenex.Library.Utilities;
 using Game.Systems;
 
@@ -196,7 +195,7 @@ namespace Game.GameObjects
 		public bool SetTargetType(GameItem item, bool bOverride = false)
 		{
 			// Our guard
-			if (item.type == Item.ItemType.Key) {
+			if (item.type == ItemType.Key) {
 				// Returns false without changing anything when the level already holds the maximum
 				// number of required keys.
 				if (LargeGear.targetController.TotalRequired() == GameConstants.MAX_KEYS_PER_LEVEL) {

@@ -1,4 +1,5 @@
 using UnityEngine;
+using Game.UserInterface;
 using Evlenex.Systems.EventHandling;
 using Engine.Systems.GUISys;
 using Engine.Systems.EventDispatcherSystem;
@@ -8,7 +9,6 @@ using Engine.Library.Utilities;
 using Game.GameObjects;
 using Game.Systems;
 using Game.UserData;
-using Game.EditorOld.Commands;
 using Evlenex.Library.Utilities;
 
 namespace Game.Menus

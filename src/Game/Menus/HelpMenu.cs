@@ -9,7 +9,6 @@ using Evlenex.Library.Utilities;
 using Engine.Systems.EventDispatcherSystem;
 using Engine.Library.Utilities;
 using Engine.Library.GUIElements;
-using Game.Actors;
 using Game.UserInterface.SpecialWindows;
 
 namespace Game.Menus
@@ -389,7 +388,7 @@ namespace Game.Menus
                 bg.y= 0;
                 bg_win.container.gameObject.AddComponent<Game.UserInterface.AspectScaler>().Initialize(bg_win, true);
 				float pointsYOffset = 0;
-                var infowindow = Engine.Library.Utilities.GUIUtil.CreateTotalPointsWnd(this, UserData.UserProfile.TotalStarsAchieved().ToString(),out pointsYOffset);
+                Engine.Library.Utilities.GUIUtil.CreateTotalPointsWnd(this, UserData.UserProfile.TotalStarsAchieved().ToString(),out pointsYOffset);
 
                 m_slidingWindow = new SlidingWindow();
                 m_slidingWindow.isDepthSorted = false;

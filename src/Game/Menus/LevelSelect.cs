@@ -1,20 +1,13 @@
 using System.Collections.Generic;
 using UnityEngine;
+using Game.UserInterface;
 using Engine.Systems.GUISys;
 using Game.Systems;
 using Game.UserData;
 using Evlenex.Library.Utilities;
 using Evlenex.Systems.EventHandling;
-using Evlenex.Systems.AssetManagement;
 using Evlenex.Systems.SceneManagerSystem;
-using Evlenex.Systems.StateSystem;
-using Evlenex.Systems.TimeSystem;
-using Evlenex.Systems.MotionSystem;
-using Evlenex.Systems.MotionSystem.Motions;
 using Engine.Systems.LocalAssets;
-using Engine.Systems.WwwAssets;
-using Engine.Systems.RendererSystems;
-using Evlenex.Library.DataStructures;
 using Engine.Library.Utilities;
 using Engine.Systems.EventDispatcherSystem;
 using Engine.Core.Graphics;
@@ -83,7 +76,7 @@ namespace Game.Menus
                 bool bLocked = false;
                 if (i != 0)
                 {
-                    LevelData level = UserProfile.GetUserLevel(stage.levelData[i]);
+                    UserLevelData level = UserProfile.GetUserLevel(stage.levelData[i]);
                     bLocked = !level.Seen;
                 }
                 CreateLevelWindow(stage.levelData[i],i, bLocked);

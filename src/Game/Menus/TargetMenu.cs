@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using Game.UserInterface;
 using Engine.Core.Graphics;
 using Engine.Library.Utilities;
 using Engine.Systems.EventDispatcherSystem;
@@ -8,7 +9,6 @@ using Engine.Systems.GUISys;
 using Game.Systems;
 using Game.GameObjects;
 using Evlenex.Library.Utilities;
-using Game.Audio;
 
 namespace Game.Menus
 {

@@ -1,14 +1,8 @@
 using UnityEngine;
-using Engine.ImageComponents;
 using Engine.Core;
 using Engine.Systems;
-using Engine.Systems.TouchSys;
-using Engine.Systems.TweenSys;
 using Game.UserData;
-using Game.UserInterface.Pages;
-using Game.UserInterface.Buttons;
 using Game.UserInterface.SpecialWindows;
-using Game.UserInterface.POD;
 using Game.Systems;
 
 using Engine.Systems.GUISys;

@@ -3,6 +3,7 @@ using Evlenex.Systems.EventHandling;
 
 namespace Engine.Library.GUIElements {
     public class GUIToggleButtonOld : Engine.Systems.GUISys.GUIButtonOld {
+		public enum ButtonStates { TOGGLE_OFF = 0, TOGGLE_ON = 1 }
 
 		private bool m_bIsOn;
 

@@ -46,8 +46,8 @@ namespace Engine.Library.Utilities
                                         szDownAsset, szBtnText, textFormat, xSpriteOffset, ySpriteOffset, bCentered); 
         }
 
-        public static GUIToggleButtonOld CreateToggleableButton(string szBtnName, float nX, float nY, string szPackageName, string szUpAsset,
-                                                                string szDownAsset, string szOverAsset = null, bool bCent = false)
+        public static GUIToggleButtonOld CreateToggleableButton(string szBtnName, float nX, float nY, string szPackageName = null, string szUpAsset = null,
+                                                                string szDownAsset = null, string szOverAsset = null, bool bCent = false)
         {
 			// Note the down and over arguments are passed in Priv_CreateButton's order, unlike
 			// this method's own parameter order.

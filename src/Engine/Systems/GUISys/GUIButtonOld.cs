@@ -13,6 +13,8 @@ namespace Engine.Systems.GUISys
 		public const uint BUTTON_UP = 0;
 		public const uint BUTTON_DOWN = 1;
 		public const uint BUTTON_OVER = 2;
+		public const uint UP_STATE = BUTTON_UP, DOWN_STATE = BUTTON_DOWN, OVER_STATE = BUTTON_OVER;
+		public const string MOUSE_CLICK = "mouse_click";
 
 		protected uint m_CurrentButtonState;
 		/// <summary>
