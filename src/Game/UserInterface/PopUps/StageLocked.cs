@@ -1,12 +1,40 @@
+using Engine.Library.Utilities;
 using Engine.Systems.GUISys;
+using Engine.Systems.LocalAssets;
+using Evlenex.Systems.EventHandling;
+using Game.Systems;
 
 namespace Game.UserInterface.PopUps
 {
-/// <summary>
-/// Modal popup telling how many more stars unlock a stage.
-/// </summary>
-public class StageLocked : GUIWindowOld
-{
-	public StageLocked(string szStageName, int nStarsNeeded) { throw new System.NotImplementedException("Gears, targets and menus issue"); }
-}
+	/// <summary>
+	/// Modal popup for a locked stage card: how many more stars unlock the stage.
+	/// </summary>
+	public class StageLocked : GUIWindowOld
+	{
+		public StageLocked(string szStageName, int nStarsNeeded)
+		{
+			GUIWindowOld background = GUIUtil.CreateBackground(GUIUtil.SMALL_BACKGROUND, -1, -1);
+			background.container.gameObject.AddComponent<AspectScaler>().window = background;
+			background.x = GameConstants.SCREEN_WIDTH / 2;
+			background.y = GameConstants.SCREEN_HEIGHT * .4f;
+			AddWindow(background);
+
+			TextField tf = TextField.Create(GameFonts.fontBigWhite, 0, -60, 400, 200, true, true);
+			tf.x -= tf.width / 2;
+			tf.text = ("Collect " + nStarsNeeded + " more stars\nto unlock\n" + szStageName).ToUpper();
+			background.AddGraphic(tf, true);
+
+			GUIButtonOld okBtn = GUIUtil.CreateButton("ok", 0, 170 * Main.ResOffset, "Buttons", "btn_large", null, null, 0, 0, true);
+			okBtn.addEventListener(GUIButtonOld.MOUSE_CLICK, onButtonClicked);
+			DisplayObject okText = LocalResources.CreateCenteredSprite("Settings", "settings_oktext");
+			okText.y -= 9 * Main.ResOffset;
+			okBtn.AddGraphic(okText, true);
+			background.AddWindow(okBtn);
+		}
+
+		private void onButtonClicked(GameEvent ge)
+		{
+			Release();
+		}
+	}
 }
