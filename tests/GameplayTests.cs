@@ -1,0 +1,263 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Engine.Systems.GUISys;
+using Evlenex.Systems.SceneManagerSystem;
+using Game.GameObjects;
+using Game.Menus;
+using Game.UserData;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Playing levels from the shipped data as a player: menus, drive-gear drags, targets, the end of
+/// a level, and the editor menus.
+/// </summary>
+public class GameplayTests : GameWorld
+{
+	/// <summary>
+	/// Starts the game as a returning player (so GameManager updates the gears) and opens a level
+	/// the way LevelSelect does.
+	/// </summary>
+	private static void PlayLevel(int nStage, int nLevel)
+	{
+		StartGame();
+		UserProfile.firstTimeUser = false;
+		SceneManager.arguments = new object[] { Main.stageData[nStage].levelData[nLevel] };
+		StandIn.LoadScene("MainGame");
+		Frames(2);
+	}
+
+	/// <summary>
+	/// Presses on a drive gear 50 units above its centre, drags round it by fDegrees (clockwise is
+	/// positive) in 30-degree steps and releases. DriveGear loses up to one step at each crossing of
+	/// the gear's vertical, so 300 degrees make one turn and 690 two.
+	/// </summary>
+	private static void Turn(int nGear, float fDegrees)
+	{
+		Vector3 centre = GameManager.driveGearController.DriveGears[nGear].window.container.position;
+		float fX = centre.x, fY = -centre.y;
+		Press(fX, fY - 50);
+		int nSteps = (int)Math.Ceiling(Math.Abs(fDegrees) / 30f);
+		double fAngle = 0;
+		for (int i = 1; i <= nSteps; i++)
+		{
+			fAngle = fDegrees * i / nSteps * Math.PI / 180;
+			MoveTo(fX + 50 * (float)Math.Sin(fAngle), fY - 50 * (float)Math.Cos(fAngle));
+		}
+		Release(fX + 50 * (float)Math.Sin(fAngle), fY - 50 * (float)Math.Cos(fAngle));
+	}
+
+	private static List<VisibleObject> Shown(string szContent)
+	{
+		return StandIn.ListVisible().Where(v => v.Content == szContent).ToList();
+	}
+
+	/// <summary>
+	/// Clicks the middle of the visible object showing szContent (a text or a texture name).
+	/// </summary>
+	private static void ClickOn(string szContent)
+	{
+		VisibleObject v = Shown(szContent).First();
+		Click(v.Position.x, -v.Position.y);
+	}
+
+	/// <summary>
+	/// Runs frames until the condition holds, for at most fSeconds.
+	/// </summary>
+	private static void WaitFor(Func<bool> condition, float fSeconds = 5f)
+	{
+		for (float t = 0; t < fSeconds && !condition(); t += FRAME_TIME)
+		{
+			Frames();
+		}
+	}
+
+	private static string TextOf(string szName)
+	{
+		return StandIn.FindAll<TextField>().Last(tf => tf.name == szName).text;
+	}
+
+	[Fact]
+	public void ALevelIsWonFromTheMenusThroughOneTurn()
+	{
+		StartGame();
+		UserProfile.firstTimeUser = false;
+		LevelData level = Main.stageData[0].levelData[0];
+		UserProfile.GetUserLevel(level).BestMoves = 4;
+		UserProfile.GetUserLevel(level).Points = 50;
+
+		ClickOn("PLAY");
+		Wait(0.5f);
+		ClickOn("stagecard_0");
+		Wait(0.5f);
+		ClickOn("levelbase");
+		Wait(0.5f);
+		Assert.Same(level, LargeGear.currentLevel);
+		Assert.Empty(Shown("key_collected"));
+
+		Turn(0, 300);
+		Assert.Equal(1, LargeGear.moves);
+		Wait(2f);
+
+		Assert.Equal(5, LargeGear.currentTooth);
+		Assert.Equal(-5 * 360f / 65, LargeGear.gearWindow.rotation, 3);
+		Assert.Equal("5", TextOf("LargeGearTF"));
+		Assert.Equal("1", TextOf("m_MovesTF"));
+		Assert.Equal("100", TextOf("m_PointsTF"));
+		Assert.Equal(1, GameManager.keys);
+		Assert.NotEmpty(Shown("key_collected"));
+
+		Wait(2f);
+		Assert.Single(Shown(GameData.GetTrophyByCondition("SaveGoomy_1").description));
+		Assert.IsType<LevelData>(SceneManager.arguments[0]);
+		ClickOn("settings_continuetext");
+		Frames(2);
+
+		Assert.Equal(new object[] { 3, 4, 50 }, SceneManager.arguments);
+		Assert.Equal(new[] { 3, 1, 100 }, new[] { UserProfile.GetUserLevel(level).StarProgress, UserProfile.GetUserLevel(level).BestMoves, UserProfile.GetUserLevel(level).Points });
+		Assert.True(UserProfile.HasCollectedTrophy(GameData.GetTrophyByCondition("SaveGoomy_1").id));
+	}
+
+	[Fact]
+	public void TurnsQueuedFromOneDragRunOneAfterAnother()
+	{
+		PlayLevel(0, 1);
+
+		Turn(0, 690);
+		List<int> teeth = new List<int> { LargeGear.currentTooth };
+		int nFramesBetween = 0;
+		for (int i = 0; i < 150; i++)
+		{
+			Frames();
+			if (LargeGear.currentTooth != teeth.Last())
+			{
+				teeth.Add(LargeGear.currentTooth);
+			}
+			else if (teeth.Count == 2)
+			{
+				nFramesBetween++;
+			}
+		}
+
+		Assert.Equal(new[] { 0, 4, 8 }, teeth);
+		Assert.True(nFramesBetween * FRAME_TIME > 1.2f);
+		Assert.Equal(1, LargeGear.moves);
+		Assert.Equal(1, GameManager.keys);
+		Assert.False(LargeGear.levelCompleteAnimation);
+	}
+
+	[Fact]
+	public void AnObstacleStompsAndCostsPoints()
+	{
+		PlayLevel(2, 1);
+		CharacterAnimation stomp = StandIn.FindAll<CharacterAnimation>().Single(c => c.name.StartsWith("Anim_Stomp"));
+		Assert.False(stomp.gameObject.active);
+
+		Turn(2, -300);
+		WaitFor(() => stomp.gameObject.active);
+
+		Assert.Equal(52, LargeGear.currentTooth);
+		Assert.Equal(-200, LargeGear.points);
+		Assert.Equal(1, GameManager.obstacles);
+		Assert.True(stomp.characterAnimation.isPlaying);
+		Wait(2f);
+		Assert.False(stomp.gameObject.active);
+	}
+
+	[Fact]
+	public void ACollectableOpensCollectedItemAndIsKept()
+	{
+		PlayLevel(0, 2);
+
+		Turn(1, -300);
+		Wait(2f);
+
+		Assert.Equal(60, LargeGear.currentTooth);
+		Assert.True(UserProfile.HasCollectedItem(GameData.GetItemByID(21).id));
+		Assert.True(GameManager.Paused);
+		Assert.Single(Shown("SPECIAL ITEM\nCOLLECTED!"));
+		ClickOn("settings_continuetext");
+		Assert.False(GameManager.Paused);
+		Assert.Empty(Shown("SPECIAL ITEM\nCOLLECTED!"));
+	}
+
+	[Fact]
+	public void TheWelcomeScreenOpensSettingsAndTheTrophyRoom()
+	{
+		StandIn.RegisterScene("TrophyRoom", () => new GameObject("TrophyRoomScene"));
+		StartGame();
+
+		ClickOn("settings_BTN");
+		Frames();
+		Assert.Equal("Settings", EventTracker.currentState);
+		ClickOn("popup_btn_close");
+		Frames();
+		Assert.Equal("MainMenu", EventTracker.currentState);
+		Assert.Empty(Shown("SETTINGS"));
+
+		ClickOn("TROPHIES");
+		Frames();
+		Assert.Contains(StandIn.Objects, go => go.name == "TrophyRoomScene");
+		Assert.Empty(Shown("PLAY"));
+	}
+
+	[Fact]
+	public void ALockedStageOpensStageLocked()
+	{
+		StartGame();
+		SceneManager.arguments = new object[] { "StageSelect", 1 };
+		StandIn.LoadScene("MainMenu");
+		Wait(0.5f);
+
+		ClickOn("stagecard_1");
+		Frames();
+		Assert.Single(Shown("COLLECT 4 MORE STARS\nTO UNLOCK\nCLOCK TOWER"));
+		Assert.Equal("StageSelect", EventTracker.currentState);
+
+		ClickOn("settings_oktext");
+		Assert.Empty(Shown("COLLECT 4 MORE STARS\nTO UNLOCK\nCLOCK TOWER"));
+	}
+
+	[Fact]
+	public void GearAndTargetMenusEditTheLevel()
+	{
+		PlayLevel(0, 0);
+		GUISystemOld.AddWindow(new GearMenu());
+		Frames();
+		ClickOn("btn_edit");
+		Frames();
+		Click(394, 232);
+		Frames();
+		Assert.Equal(6, GameManager.driveGearController.GetToothCount(0));
+		Assert.Equal(6, GameManager.driveGearController.DriveGears[0].teeth);
+		Assert.Equal(2, Shown("6").Count);
+
+		GUISystemOld.AddWindow(new TargetMenu());
+		Frames();
+		Click(434, 57);
+		Frames();
+		Assert.Equal(6, Main.stageData[0].levelData[0].TargetsData[0].TargetTooth);
+		Assert.Single(Shown("Target 6"));
+	}
+
+	[Fact]
+	public void TheRotationTutorialAsksAndTryingItResumesTheGame()
+	{
+		PlayLevel(0, 0);
+		UserProfile.firstTimeUser = true;
+		GameManager.Pause();
+		LargeGear.gearWindow.visible = false;
+		GameObject rotation = new GameObject("rotate");
+		rotation.AddComponent<Animation>();
+		rotation.AddComponent<TutorialRotation>();
+		Wait(1.5f);
+
+		ClickOn("tutorial_tryit");
+		Frames();
+		Assert.False(UserProfile.firstTimeUser);
+		Assert.False(GameManager.Paused);
+		Assert.True(LargeGear.gearWindow.visible);
+		Assert.True(rotation == null);
+	}
+}
