@@ -1,0 +1,177 @@
+using System;
+using System.IO;
+using System.Linq;
+using Engine.Library.Utilities;
+using Engine.Systems.GUISys;
+using Engine.Systems.LocalAssets;
+using Evlenex.Systems.EventHandling;
+using Evlenex.Systems.SceneManagerSystem;
+using Game.Menus;
+using Game.Systems;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The display layer and the old GUI as the menus use them: clicks, modal input, toggles, asset
+/// lookup, text boxes and the stage pager.
+/// </summary>
+public class DisplayLayerTests : GameWorld
+{
+	/// <summary>
+	/// Starts the game, then opens the main menu on the given screen the way the menus pass it on.
+	/// </summary>
+	private static void OpenMenu(string szScreen, int nStage)
+	{
+		StartGame();
+		SceneManager.arguments = new object[] { szScreen, (szScreen == "LevelSelect") ? (object)Main.stageData[nStage] : nStage };
+		Application.LoadLevel("MainMenu");
+		Frames(2);
+	}
+
+	private static bool IsShown(string szName)
+	{
+		return StandIn.Objects.Any(go => go.name == szName);
+	}
+
+	/// <summary>
+	/// World x of the centres of the visible sprites drawn with the named texture.
+	/// </summary>
+	private static float[] VisibleAt(string szTexture)
+	{
+		return StandIn.ListVisible().Where(v => v.Content == szTexture).Select(v => (float)Math.Round(v.Position.x)).ToArray();
+	}
+
+	[Fact]
+	public void LevelButtonClicksOnlyWhenReleasedOverIt()
+	{
+		OpenMenu("LevelSelect", 0);
+
+		// The first level button is centred at (150, 325); releasing elsewhere is no click
+		Press(150, 325);
+		Release(600, 900);
+		Frames(2);
+		Assert.Equal("MainMenu", Application.loadedLevelName);
+
+		Click(150, 325);
+		Frames(2);
+		Assert.Equal("MainGame", Application.loadedLevelName);
+		Assert.Same(Main.stageData[0].levelData[0], SceneManager.arguments[0]);
+	}
+
+	[Fact]
+	public void OnlyTheModalWindowGetsInput()
+	{
+		OpenMenu("LevelSelect", 0);
+		int nClicks = 0;
+		GUIButtonOld modal = GUIUtil.CreateButton("ok", 500, 800, "Buttons", "btn_large");
+		modal.addEventListener(GUIButtonOld.MOUSE_CLICK, delegate(GameEvent ge) { ++nClicks; });
+		GUISystemOld.AddModalWindow(modal);
+
+		Click(150, 325);
+		Click(550, 840);
+		Frames(2);
+		Assert.Equal(1, nClicks);
+		Assert.Equal("MainMenu", Application.loadedLevelName);
+
+		modal.Release();
+		Click(150, 325);
+		Frames(2);
+		Assert.Equal("MainGame", Application.loadedLevelName);
+	}
+
+	[Fact]
+	public void SoundToggleFlipsAndShowsItsThumb()
+	{
+		StartGame();
+		GUISystemOld.AddModalWindow(new SettingsMenu());
+		Frames(2);
+		// The sound row sits at (384, 410): its "on" thumb 59 right of the centre, "off" 132
+		Func<float[]> soundThumbs = () => StandIn.ListVisible().Where(v => v.Content == "settings_thumb" && Math.Round(v.Position.y) == -410).Select(v => (float)Math.Round(v.Position.x)).ToArray();
+		Assert.Equal(new float[] { 443 }, soundThumbs());
+
+		Click(384, 410);
+		Assert.Equal(new float[] { 516 }, soundThumbs());
+
+		Click(384, 410);
+		Assert.Equal(new float[] { 443 }, soundThumbs());
+	}
+
+	[Fact]
+	public void LocalResourcesPrefersPlatformThenDefaultThenName()
+	{
+		string szFolder = Path.Combine(StandIn.PersistentDataPath, "res");
+		Directory.CreateDirectory(Path.Combine(szFolder, "hd"));
+		File.WriteAllText(Path.Combine(szFolder, "Resources.xml"), "<Resources>"
+			+ "<Asset Name='btn' Platform='iPadHD' Path='hd/btn'/>"
+			+ "<Asset Name='btn' Platform='iPad' Path='btn_small' SizeX='40' SizeY='30'/>"
+			+ "<Asset Name='icon' Platform='iPadHD' Path='hd/icon'/></Resources>");
+		WritePng(Path.Combine(szFolder, "hd", "btn.png"), 200, 100);
+		WritePng(Path.Combine(szFolder, "btn_small.png"), 80, 60);
+		WritePng(Path.Combine(szFolder, "hd", "icon.png"), 16, 12);
+		WritePng(Path.Combine(szFolder, "icon.png"), 5, 5);
+		WritePng(Path.Combine(szFolder, "plain.png"), 10, 20);
+		StandIn.ResourcesPath = szFolder;
+		try
+		{
+			LocalResources.Initialize("Resources", "iPadHD", "iPad");
+
+			DisplayObject btn = LocalResources.CreateCenteredSprite("Buttons", "btn");
+			Assert.Equal(new float[] { 40, 30, -20, -15 }, new[] { btn.width, btn.height, btn.x, btn.y });
+			DisplayObject icon = LocalResources.CreateSprite("UI", "icon");
+			Assert.Equal(new float[] { 16, 12 }, new[] { icon.width, icon.height });
+			DisplayObject plain = LocalResources.CreateSprite("UI", "plain");
+			Assert.Equal(new float[] { 10, 20 }, new[] { plain.width, plain.height });
+			Assert.Equal(0, LocalResources.CreateSprite("UI", "missing").width);
+			Assert.Contains(StandIn.Errors, e => e.Contains("'missing' not found"));
+		}
+		finally
+		{
+			StandIn.ResourcesPath = null;
+		}
+	}
+
+	/// <summary>
+	/// The part of a PNG the asset loader reads: signature and IHDR size.
+	/// </summary>
+	private static void WritePng(string szPath, int nWidth, int nHeight)
+	{
+		byte[] data = { 0x89, (byte)'P', (byte)'N', (byte)'G', 13, 10, 26, 10, 0, 0, 0, 13, (byte)'I', (byte)'H', (byte)'D', (byte)'R',
+			0, 0, (byte)(nWidth >> 8), (byte)nWidth, 0, 0, (byte)(nHeight >> 8), (byte)nHeight };
+		File.WriteAllBytes(szPath, data);
+	}
+
+	[Fact]
+	public void TextFieldWrapsAndShrinksToItsBox()
+	{
+		StartGame();
+		TextField field = TextField.Create(GameFonts.fontBigWhite, 0, 0, 200, 20, true, true);
+		field.text = "ONE TWO THREE FOUR FIVE SIX SEVEN EIGHT NINE TEN";
+
+		Bounds bounds = field.GetComponent<Renderer>().bounds;
+		Assert.Contains("\n", field.GetComponent<TextMesh>().text);
+		Assert.True(bounds.size.x <= 200 && bounds.size.y <= 20);
+		Assert.True(field.GetComponent<TextMesh>().characterSize < 12 + GameFonts.fontBigWhite.sizeOffset);
+	}
+
+	[Fact]
+	public void StagePagerSlidesToTheNearestPageAndReportsIt()
+	{
+		OpenMenu("StageSelect", 2);
+		// Opening on a stage jumps to its page and lights its dot (dots at 374, 397, 420)
+		Assert.Equal(new float[] { 384 }, VisibleAt("stagecard_2"));
+		Assert.Equal(new float[] { 420 }, VisibleAt("pagingdot_on"));
+
+		// A drag to the right over the card: the card follows the pointer and the click it ends
+		// with is ignored
+		Press(200, 545);
+		MoveTo(400, 545);
+		MoveTo(700, 545);
+		Assert.Equal(new float[] { 884 }, VisibleAt("stagecard_2"));
+		Release(700, 545);
+		Wait(1);
+
+		Assert.Equal(new float[] { 384 }, VisibleAt("stagecard_1"));
+		Assert.Equal(new float[] { 397 }, VisibleAt("pagingdot_on"));
+		Assert.False(IsShown("LevelBtn"));
+	}
+}
