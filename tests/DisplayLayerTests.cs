@@ -59,6 +59,19 @@ public class DisplayLayerTests : GameWorld
 	}
 
 	[Fact]
+	public void FirstLevelGlowPulsesInALoop()
+	{
+		OpenMenu("LevelSelect", 0);
+		DisplayObjectGlow glow = StandIn.FindAll<DisplayObjectGlow>().Single();
+		Assert.Equal("Particles/Alpha Blended", glow.GetComponentInChildren<Renderer>().material.shader.name);
+
+		float[] alphas = Enumerable.Range(0, 90).Select(n => { Frames(); return glow.alpha; }).ToArray();
+		Assert.True(alphas.Max() > 0.45f && alphas.Min() < 0.05f);
+		// It pulses again after the first pulse (1.5 s) has ended
+		Assert.True(alphas.Skip(55).Max() > 0.45f);
+	}
+
+	[Fact]
 	public void OnlyTheModalWindowGetsInput()
 	{
 		OpenMenu("LevelSelect", 0);
@@ -173,5 +186,6 @@ public class DisplayLayerTests : GameWorld
 		Assert.Equal(new float[] { 384 }, VisibleAt("stagecard_1"));
 		Assert.Equal(new float[] { 397 }, VisibleAt("pagingdot_on"));
 		Assert.False(IsShown("LevelBtn"));
+		Assert.False(IsShown("Loading"));
 	}
 }
