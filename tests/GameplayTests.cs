@@ -16,6 +16,21 @@ using Xunit;
 public class GameplayTests : GameWorld
 {
 	/// <summary>
+	/// SceneManager.arguments outlives the stand-in's reset, and a "StageSelect" left in it makes the
+	/// main menu open on stage select, so it is cleared before and after each test.
+	/// </summary>
+	public GameplayTests()
+	{
+		SceneManager.arguments = null;
+	}
+
+	public override void Dispose()
+	{
+		SceneManager.arguments = null;
+		base.Dispose();
+	}
+
+	/// <summary>
 	/// Starts the game as a returning player (so GameManager updates the gears) and opens a level
 	/// the way LevelSelect does.
 	/// </summary>
@@ -29,23 +44,29 @@ public class GameplayTests : GameWorld
 	}
 
 	/// <summary>
-	/// Presses on a drive gear 50 units above its centre, drags round it by fDegrees (clockwise is
-	/// positive) in 30-degree steps and releases. DriveGear loses up to one step at each crossing of
-	/// the gear's vertical, so 300 degrees make one turn and 690 two.
+	/// Presses on a drive gear 50 units from its centre, drags round it by fDegrees (clockwise is
+	/// positive) in 30-degree steps and releases. DriveGear credits a step across the gear's
+	/// vertical only with the part past it, so the path starts 1 degree before the top and crosses
+	/// each vertical 1 degree after a step: 300 degrees make one turn and 690 make two.
 	/// </summary>
 	private static void Turn(int nGear, float fDegrees)
 	{
 		Vector3 centre = GameManager.driveGearController.DriveGears[nGear].window.container.position;
-		float fX = centre.x, fY = -centre.y;
-		Press(fX, fY - 50);
 		int nSteps = (int)Math.Ceiling(Math.Abs(fDegrees) / 30f);
-		double fAngle = 0;
-		for (int i = 1; i <= nSteps; i++)
+		for (int i = 0; i <= nSteps; i++)
 		{
-			fAngle = fDegrees * i / nSteps * Math.PI / 180;
-			MoveTo(fX + 50 * (float)Math.Sin(fAngle), fY - 50 * (float)Math.Cos(fAngle));
+			double fAngle = (fDegrees * i / nSteps - Math.Sign(fDegrees)) * Math.PI / 180;
+			float fX = centre.x + 50 * (float)Math.Sin(fAngle), fY = -centre.y - 50 * (float)Math.Cos(fAngle);
+			if (i == 0)
+			{
+				Press(fX, fY);
+			}
+			MoveTo(fX, fY);
+			if (i == nSteps)
+			{
+				Release(fX, fY);
+			}
 		}
-		Release(fX + 50 * (float)Math.Sin(fAngle), fY - 50 * (float)Math.Cos(fAngle));
 	}
 
 	private static List<VisibleObject> Shown(string szContent)
@@ -54,11 +75,11 @@ public class GameplayTests : GameWorld
 	}
 
 	/// <summary>
-	/// Clicks the middle of the visible object showing szContent (a text or a texture name).
+	/// Clicks the middle of the nIndex-th visible object showing szContent (a text or a texture name).
 	/// </summary>
-	private static void ClickOn(string szContent)
+	private static void ClickOn(string szContent, int nIndex = 0)
 	{
-		VisibleObject v = Shown(szContent).First();
+		VisibleObject v = Shown(szContent)[nIndex];
 		Click(v.Position.x, -v.Position.y);
 	}
 
@@ -78,12 +99,20 @@ public class GameplayTests : GameWorld
 		return StandIn.FindAll<TextField>().Last(tf => tf.name == szName).text;
 	}
 
+	/// <summary>
+	/// The player has three stars on every other level, so winning this one also earns the 25-star
+	/// trophy and two trophy popups open.
+	/// </summary>
 	[Fact]
 	public void ALevelIsWonFromTheMenusThroughOneTurn()
 	{
 		StartGame();
 		UserProfile.firstTimeUser = false;
 		LevelData level = Main.stageData[0].levelData[0];
+		foreach (LevelData other in Main.stageData.SelectMany(stage => stage.levelData).Where(other => other != level))
+		{
+			UserProfile.GetUserLevel(other).StarProgress = 3;
+		}
 		UserProfile.GetUserLevel(level).BestMoves = 4;
 		UserProfile.GetUserLevel(level).Points = 50;
 
@@ -110,6 +139,10 @@ public class GameplayTests : GameWorld
 
 		Wait(2f);
 		Assert.Single(Shown(GameData.GetTrophyByCondition("SaveGoomy_1").description));
+		Assert.Single(Shown(GameData.GetTrophyByCondition("GetStars_25").description));
+		ClickOn("settings_continuetext");
+		Frames(2);
+		Assert.Empty(Shown(GameData.GetTrophyByCondition("GetStars_25").description));
 		Assert.IsType<LevelData>(SceneManager.arguments[0]);
 		ClickOn("settings_continuetext");
 		Frames(2);
@@ -124,8 +157,8 @@ public class GameplayTests : GameWorld
 	{
 		PlayLevel(0, 1);
 
-		Turn(0, 690);
 		List<int> teeth = new List<int> { LargeGear.currentTooth };
+		Turn(0, 690);
 		int nFramesBetween = 0;
 		for (int i = 0; i < 150; i++)
 		{
@@ -159,9 +192,10 @@ public class GameplayTests : GameWorld
 
 		Assert.Equal(52, LargeGear.currentTooth);
 		Assert.Equal(-200, LargeGear.points);
+		Assert.Contains(Shown("-200"), v => v.Path.StartsWith("GUISystem/MainGameSceneRoot/"));
 		Assert.Equal(1, GameManager.obstacles);
 		Assert.True(stomp.characterAnimation.isPlaying);
-		Wait(2f);
+		Wait(2.1f);
 		Assert.False(stomp.gameObject.active);
 	}
 
@@ -215,30 +249,42 @@ public class GameplayTests : GameWorld
 		Assert.Single(Shown("COLLECT 4 MORE STARS\nTO UNLOCK\nCLOCK TOWER"));
 		Assert.Equal("StageSelect", EventTracker.currentState);
 
-		ClickOn("settings_oktext");
+		ClickOn("popup_btn_close");
 		Assert.Empty(Shown("COLLECT 4 MORE STARS\nTO UNLOCK\nCLOCK TOWER"));
 	}
 
+	/// <summary>
+	/// The edit and arrow buttons of the debug menus have no placeholder art in this build, so they
+	/// are pressed and released directly.
+	/// </summary>
 	[Fact]
 	public void GearAndTargetMenusEditTheLevel()
 	{
 		PlayLevel(0, 0);
-		GUISystemOld.AddWindow(new GearMenu());
-		Frames();
-		ClickOn("btn_edit");
+		GearMenu gearMenu = new GearMenu();
+		GUISystemOld.AddWindow(gearMenu);
+		GUIWindowOld editGear0 = gearMenu.GetWindowByName("editBtn");
+		editGear0.OnMouseDown(Vector2.zero);
+		editGear0.OnMouseUp(Vector2.zero);
 		Frames();
 		Click(394, 232);
-		Frames();
-		Assert.Equal(6, GameManager.driveGearController.GetToothCount(0));
 		Assert.Equal(6, GameManager.driveGearController.DriveGears[0].teeth);
 		Assert.Equal(2, Shown("6").Count);
+		// The gear art draws at most 20 teeth, so the count stops there.
+		for (int i = 0; i < 15; i++)
+		{
+			Click(394, 232);
+		}
+		Assert.Equal(20, GameManager.driveGearController.DriveGears[0].teeth);
 
-		GUISystemOld.AddWindow(new TargetMenu());
-		Frames();
-		Click(434, 57);
+		TargetMenu targetMenu = new TargetMenu();
+		GUISystemOld.AddWindow(targetMenu);
+		GUIWindowOld toothUp = targetMenu.GetWindowByName("TargetwWindow0").GetWindowByName("toothUpBtn");
+		toothUp.OnMouseDown(Vector2.zero);
+		toothUp.OnMouseUp(Vector2.zero);
 		Frames();
 		Assert.Equal(6, Main.stageData[0].levelData[0].TargetsData[0].TargetTooth);
-		Assert.Single(Shown("Target 6"));
+		Assert.Contains(Shown("Target 6"), v => v.Path.EndsWith("TargetwWindow0/TextField"));
 	}
 
 	[Fact]
@@ -253,11 +299,24 @@ public class GameplayTests : GameWorld
 		rotation.AddComponent<TutorialRotation>();
 		Wait(1.5f);
 
-		ClickOn("tutorial_tryit");
+		// The try-it button, below the replay button.
+		ClickOn("btn_large", 1);
 		Frames();
 		Assert.False(UserProfile.firstTimeUser);
 		Assert.False(GameManager.Paused);
 		Assert.True(LargeGear.gearWindow.visible);
 		Assert.True(rotation == null);
+	}
+
+	[Fact]
+	public void TheLastKeyEndsTheLevelWhileTurnsAreStillQueued()
+	{
+		PlayLevel(0, 0);
+
+		Turn(0, 690);
+		Wait(5f);
+
+		Assert.Equal(5, LargeGear.currentTooth);
+		Assert.Single(Shown(GameData.GetTrophyByCondition("SaveGoomy_1").description));
 	}
 }

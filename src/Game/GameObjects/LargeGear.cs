@@ -957,7 +957,7 @@ namespace Game.GameObjects
 		{
 			// Starts the 1.5 second wait handled in the EndOfLevelAnimation state. Initialize sets
 			// that timer once, so a second end of level without re-initialising ends at once.
-			GameManager.driveGearController.levelComplete();
+			GameManager.LevelComplete();
 			m_szGameState = "EndOfLevelAnimation";
 		}
 		

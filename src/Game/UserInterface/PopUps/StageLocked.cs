@@ -1,6 +1,5 @@
 using Engine.Library.Utilities;
 using Engine.Systems.GUISys;
-using Engine.Systems.LocalAssets;
 using Evlenex.Systems.EventHandling;
 using Game.Systems;
 
@@ -24,12 +23,9 @@ namespace Game.UserInterface.PopUps
 			tf.text = ("Collect " + nStarsNeeded + " more stars\nto unlock\n" + szStageName).ToUpper();
 			background.AddGraphic(tf, true);
 
-			GUIButtonOld okBtn = GUIUtil.CreateButton("ok", 0, 170 * Main.ResOffset, "Buttons", "btn_large", null, null, 0, 0, true);
-			okBtn.addEventListener(GUIButtonOld.MOUSE_CLICK, onButtonClicked);
-			DisplayObject okText = LocalResources.CreateCenteredSprite("Settings", "settings_oktext");
-			okText.y -= 9 * Main.ResOffset;
-			okBtn.AddGraphic(okText, true);
-			background.AddWindow(okBtn);
+			GUIButtonOld closeBtn = GUIUtil.CreateButton("close", 204 * Main.ResOffset, -170 * Main.ResOffset, "Popup", "popup_btn_close");
+			closeBtn.addEventListener(GUIButtonOld.MOUSE_CLICK, onButtonClicked);
+			background.AddWindow(closeBtn);
 		}
 
 		private void onButtonClicked(GameEvent ge)
