@@ -1,20 +1,104 @@
 using UnityEngine;
 
 /// <summary>
-/// New-GUI textured quad drawn from the GUI registration point.
+/// New-GUI textured quad drawn from the GUI registration point (top-left, y down): the texture
+/// sits on a unit quad child (with Quad) scaled to its size.
 /// </summary>
 public class Sprite : MonoBehaviour
 {
-	public float alpha { set { throw new System.NotImplementedException("New GUI system issue"); } }
-	public bool collidable { set { throw new System.NotImplementedException("New GUI system issue"); } }
-	public Color color { set { throw new System.NotImplementedException("New GUI system issue"); } }
-	public string layer { set { throw new System.NotImplementedException("New GUI system issue"); } }
-	public bool visible { set { throw new System.NotImplementedException("New GUI system issue"); } }
-	public float x { set { throw new System.NotImplementedException("New GUI system issue"); } }
-	public float y { set { throw new System.NotImplementedException("New GUI system issue"); } }
-	public float z { set { throw new System.NotImplementedException("New GUI system issue"); } }
-	public float scaleX { get { throw new System.NotImplementedException("New GUI system issue"); } set { throw new System.NotImplementedException("New GUI system issue"); } }
-	public void Start() { throw new System.NotImplementedException("New GUI system issue"); }
-	public void SetTexture(Texture texture) { throw new System.NotImplementedException("New GUI system issue"); }
-	public void ConvertToMask(float fX, float fY, float fWidth, float fHeight) { throw new System.NotImplementedException("New GUI system issue"); }
+	[SerializeField]
+	private Texture m_Texture;
+	[SerializeField]
+	private bool m_bCollidable = true;
+
+	private Renderer m_Renderer;
+	private Color m_Color = Color.white;
+	private float m_fAlpha = 1f;
+
+	public float alpha { set { m_fAlpha = value; Priv_RefreshColor(); } }
+	public bool collidable { set { m_bCollidable = value; } }
+	public Color color { set { m_Color = value; Priv_RefreshColor(); } }
+	/// <summary>
+	/// Layer name, applied to the sprite and its quad.
+	/// </summary>
+	public string layer { set { gameObject.layer = LayerMask.NameToLayer(value); quad.gameObject.layer = gameObject.layer; } }
+	public bool visible { set { quad.enabled = value; } }
+	public float x { set { transform.localPosition = new Vector3(value, transform.localPosition.y, transform.localPosition.z); } }
+	public float y { set { transform.localPosition = new Vector3(transform.localPosition.x, -value, transform.localPosition.z); } }
+	/// <summary>
+	/// World z given by the window's depth refresh.
+	/// </summary>
+	public float z { set { Vector3 pos = transform.position; pos.z = value; transform.position = pos; } }
+	public float scaleX { get { return transform.localScale.x; } set { transform.localScale = new Vector3(value, transform.localScale.y, transform.localScale.z); } }
+
+	private Renderer quad { get { Start(); return m_Renderer; } }
+
+	/// <summary>
+	/// Prepares the quad once (reusing a Quad child from a prefab); callers may run it before Unity
+	/// does.
+	/// </summary>
+	public void Start()
+	{
+		if (m_Renderer != null)
+		{
+			return;
+		}
+		Quad q = GetComponentInChildren<Quad>();
+		if (q == null)
+		{
+			GameObject go = new GameObject("Quad");
+			go.layer = gameObject.layer;
+			go.transform.parent = transform;
+			go.AddComponent<MeshRenderer>();
+			q = go.AddComponent<Quad>();
+		}
+		m_Renderer = q.renderer;
+		m_Renderer.material = new Material(Shader.Find("Unlit/Transparent"));
+		Priv_RefreshColor();
+		if (m_Texture != null)
+		{
+			SetTexture(m_Texture);
+		}
+	}
+
+	/// <summary>
+	/// Draws the texture at its own size, from the registration point.
+	/// </summary>
+	public void SetTexture(Texture texture)
+	{
+		m_Texture = texture;
+		quad.material.mainTexture = texture;
+		quad.transform.localScale = new Vector3(texture.width, texture.height, 1f);
+		quad.transform.localPosition = new Vector3(texture.width * 0.5f, -texture.height * 0.5f, 0f);
+	}
+
+	/// <summary>
+	/// Turns the quad into an untextured clipping rectangle; (fX, fY) is its top-left corner in
+	/// local units with y up, as GUITextField's masking rect is given.
+	/// </summary>
+	public void ConvertToMask(float fX, float fY, float fWidth, float fHeight)
+	{
+		quad.material.shader = Shader.Find("Depth Mask");
+		quad.material.mainTexture = null;
+		quad.transform.localScale = new Vector3(fWidth, fHeight, 1f);
+		quad.transform.localPosition = new Vector3(fX + fWidth * 0.5f, fY - fHeight * 0.5f, 0f);
+	}
+
+	/// <summary>
+	/// True when the sprite is shown, collidable and its quad contains the world point.
+	/// </summary>
+	public bool HitTestPoint(Vector2 pt)
+	{
+		if (!m_bCollidable || !quad.enabled)
+		{
+			return false;
+		}
+		Vector3 local = quad.transform.InverseTransformPoint(pt.x, pt.y, quad.transform.position.z);
+		return Mathf.Abs(local.x) <= 0.5f && Mathf.Abs(local.y) <= 0.5f;
+	}
+
+	private void Priv_RefreshColor()
+	{
+		quad.material.color = new Color(m_Color.r, m_Color.g, m_Color.b, m_Color.a * m_fAlpha);
+	}
 }
