@@ -253,12 +253,9 @@ public class GUIWindow : EventDispatcher
 
 	public virtual void UpdateWindow(float dt)
 	{
-		foreach (GUIWindow wnd in m_Windows.ToArray())
+		foreach (GUIWindow wnd in m_Windows)
 		{
-			if (wnd != null)
-			{
-				wnd.UpdateWindow(dt);
-			}
+			wnd.UpdateWindow(dt);
 		}
 	}
 
