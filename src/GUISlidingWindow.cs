@@ -14,19 +14,12 @@ public class GUISlidingWindow : GUIWindow
 
 	private List<GUIWindow> m_Items = new List<GUIWindow>();
 	private int m_nSelectedIndex;
-	private float m_fHomeX;
 	private bool m_bIsDragging;
 	private float m_fDownX;
 	private float m_fDownWndX;
 
 	public int numItems { get { return m_Items.Count; } }
 	public int selectedIndex { get { return m_nSelectedIndex; } }
-
-	protected override void Start()
-	{
-		base.Start();
-		m_fHomeX = x;
-	}
 
 	public void AddItem(GUIWindow item)
 	{
@@ -79,7 +72,7 @@ public class GUISlidingWindow : GUIWindow
 
 		if (m_Items.Count > 0)
 		{
-			x = Mathf.Lerp(x, m_fHomeX - m_Items[m_nSelectedIndex].x, SLIDE_SPEED * dt);
+			x = Mathf.Lerp(x, -m_Items[m_nSelectedIndex].x, SLIDE_SPEED * dt);
 		}
 	}
 

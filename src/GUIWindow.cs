@@ -95,27 +95,12 @@ public class GUIWindow : EventDispatcher
 	/// </summary>
 	public void AddChild(Transform child)
 	{
-		GUIWindow wndOld = child.parent != null ? child.parent.GetComponent<GUIWindow>() : null;
 		child.parent = transform;
-		GUIWindow wnd = child.GetComponent<GUIWindow>();
-		if (wndOld != null && wndOld != this)
-		{
-			wndOld.RecacheChildren();
-			if (wnd != null)
-			{
-				wnd.RemoveEventListener(wndOld);
-			}
-		}
 		RecacheChildren();
-
+		GUIWindow wnd = child.GetComponent<GUIWindow>();
 		if (wnd != null)
 		{
 			wnd.RefreshVisibilityImmediate();
-		}
-		Sprite sprite = child.GetComponent<Sprite>();
-		if (sprite != null)
-		{
-			sprite.visible = isCurrentlyVisible;
 		}
 	}
 
@@ -187,10 +172,6 @@ public class GUIWindow : EventDispatcher
 	/// </summary>
 	public GUIWindow HitTestPointInChildren(Vector2 pt)
 	{
-		if (!isCurrentlyVisible)
-		{
-			return null;
-		}
 		foreach (GUIWindow wnd in m_Windows)
 		{
 			GUIWindow hit = wnd.HitTestPointInChildren(pt);

@@ -85,11 +85,11 @@ public class Sprite : MonoBehaviour
 	}
 
 	/// <summary>
-	/// True when the sprite is shown, collidable and its quad contains the world point.
+	/// True when the sprite is collidable and its quad contains the world point.
 	/// </summary>
 	public bool HitTestPoint(Vector2 pt)
 	{
-		if (!m_bCollidable || !quad.enabled)
+		if (!m_bCollidable)
 		{
 			return false;
 		}

@@ -97,6 +97,7 @@ public class NewGuiTests : GameWorld
 		Click(150, 230);
 		Assert.Equal(4, events.Count);
 		Assert.False(GUISystem.isConsumingInput);
+		Assert.Empty(StandIn.ListVisible());
 		Assert.Empty(StandIn.Errors);
 	}
 
@@ -126,23 +127,32 @@ public class NewGuiTests : GameWorld
 	[Fact]
 	public void ToggleButtonFlipsAndShowsOnlyItsState()
 	{
-		GUIToggleButton toggle = Widget<GUIToggleButton>("Toggle", GUISystem.root, 100, 200,
-			"m_ButtonOff", "m_ButtonOffOver", "m_ButtonOffDown", "m_ButtonOn", "m_ButtonOnOver", "m_ButtonOnDown");
+		// Built in code: each AddState runs Start again.
+		GUIToggleButton toggle = GUIToggleButton.Create();
+		foreach (GUIToggleButton.ButtonState state in Enum.GetValues(typeof(GUIToggleButton.ButtonState)))
+		{
+			Sprite sprite = new GameObject(state.ToString()).AddComponent<Sprite>();
+			sprite.SetTexture(new Texture2D(120, 60));
+			toggle.AddState(sprite, state);
+		}
+		GUISystem.root.AddChild(toggle);
+		toggle.x = 100;
+		toggle.y = 200;
 		Frames();
-		Assert.Equal("m_ButtonOff", Shown(toggle));
+		Assert.Equal("BUTTON_OFF", Shown(toggle));
 
 		MoveTo(150, 230);
 		Press(150, 230);
-		Assert.Equal("m_ButtonOffDown", Shown(toggle));
+		Assert.Equal("BUTTON_OFF_DOWN", Shown(toggle));
 		Release(150, 230);
 		Assert.True(toggle.isOn);
-		Assert.Equal("m_ButtonOnOver", Shown(toggle));
+		Assert.Equal("BUTTON_ON_OVER", Shown(toggle));
 		MoveTo(400, 600);
-		Assert.Equal("m_ButtonOn", Shown(toggle));
+		Assert.Equal("BUTTON_ON", Shown(toggle));
 
 		Click(150, 230);
 		Assert.False(toggle.isOn);
-		Assert.Equal("m_ButtonOffOver", Shown(toggle));
+		Assert.Equal("BUTTON_OFF_OVER", Shown(toggle));
 	}
 
 	[Fact]
@@ -171,21 +181,21 @@ public class NewGuiTests : GameWorld
 		GUIWindow dialog = new GameObject("Dialog").AddComponent<GUIWindow>();
 		Set(dialog, "m_bIsModal", true);
 		GUISystem.root.AddChild(dialog);
-		GUIButton ok = Widget<GUIButton>("BtnOK", dialog, 300, 400, "m_ButtonUp");
+		GUIButton ok = Widget<GUIButton>("BtnOK", dialog, 160, 200, "m_ButtonUp");
 		Log(outside);
 		Log(ok);
 		Frames();
 
 		Assert.True(GUISystem.isConsumingInput);
-		Click(150, 230);
+		Click(120, 230);
 		Assert.Empty(m_Events);
-		Click(350, 430);
-		Assert.Contains("BtnOK:mouse_click", m_Events);
+		Click(190, 230);
+		Assert.Equal("BtnOK:mouse_click", m_Events[2]);
 
 		UnityEngine.Object.Destroy(dialog.gameObject);
 		Frames();
-		Click(150, 230);
-		Assert.Contains("Outside:mouse_click", m_Events);
+		Click(190, 230);
+		Assert.Equal("Outside:mouse_click", m_Events[m_Events.Count - 2]);
 	}
 
 	[Fact]
@@ -209,12 +219,16 @@ public class NewGuiTests : GameWorld
 	}
 
 	[Fact]
-	public void HiddenWindowHidesItsContentAndTakesNoInput()
+	public void WindowShowsOnlyInTheTreeAndWhileVisible()
 	{
-		GUIWindow panel = Window("Panel", GUISystem.root);
+		GUIWindow panel = new GameObject("Panel").AddComponent<GUIWindow>();
 		GUIButton button = Widget<GUIButton>("Btn", panel, 100, 200, "m_ButtonUp", "m_ButtonOver");
 		Log(button);
 		Frames();
+		// Nothing shows outside the GUI tree.
+		Assert.Equal("", Shown(button));
+		GUISystem.root.AddChild(panel);
+		Assert.Equal("m_ButtonUp", Shown(button));
 
 		panel.visible = false;
 		Assert.False(button.isCurrentlyVisible);
@@ -227,6 +241,33 @@ public class NewGuiTests : GameWorld
 		Assert.Equal("m_ButtonUp", Shown(button));
 		Click(150, 230);
 		Assert.Contains("Btn:mouse_click", m_Events);
+	}
+
+	[Fact]
+	public void LockedTrophySlotIsGreyWithItsLockShown()
+	{
+		TrophySlot slot = new GameObject("Slot").AddComponent<TrophySlot>();
+		Sprite[] sprites = new[] { "lockIcon", "background", "icon" }.Select(szName =>
+		{
+			Sprite sprite = new GameObject(szName).AddComponent<Sprite>();
+			sprite.transform.parent = slot.transform;
+			Set(slot, szName, sprite);
+			return sprite;
+		}).ToArray();
+		GUISystem.root.AddChild(slot);
+		Frames();
+		Func<Sprite, float[]> tint = sprite =>
+		{
+			Color c = sprite.GetComponentInChildren<Quad>().renderer.material.color;
+			return new[] { c.r, c.g, c.b, c.a };
+		};
+
+		slot.SetLocked(true);
+		Assert.Equal(new[] { 1f, 1f, 1f, 1f }, tint(sprites[0]));
+		Assert.Equal(new[] { 0.3f, 0.3f, 0.3f, 1f }, tint(sprites[2]));
+		slot.SetLocked(false);
+		Assert.Equal(new[] { 1f, 1f, 1f, 0f }, tint(sprites[0]));
+		Assert.Equal(new[] { 1f, 1f, 1f, 1f }, tint(sprites[1]));
 	}
 
 	[Fact]
