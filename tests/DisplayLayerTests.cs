@@ -93,6 +93,28 @@ public class DisplayLayerTests : GameWorld
 	}
 
 	[Fact]
+	public void ClicksFollowRotatedAndScaledWindows()
+	{
+		StartGame();
+		int nClicks = 0;
+		GUIWindowOld turned = new GUIWindowOld();
+		turned.x = 384;
+		turned.y = 512;
+		turned.rotation = 90;
+		GUISystemOld.AddWindow(turned);
+		// 200x90 centred, stretched to 400 wide, then turned upright around (384, 512)
+		GUIButtonOld button = GUIUtil.CreateButton("turned", 0, 0, "Buttons", "btn_large", null, null, 0, 0, true);
+		button.scaleX = 2;
+		button.addEventListener(GUIButtonOld.MOUSE_CLICK, delegate(GameEvent ge) { ++nClicks; });
+		turned.AddWindow(button);
+
+		Click(550, 512);
+		Assert.Equal(0, nClicks);
+		Click(384, 700);
+		Assert.Equal(1, nClicks);
+	}
+
+	[Fact]
 	public void SoundToggleFlipsAndShowsItsThumb()
 	{
 		StartGame();
