@@ -18,6 +18,15 @@ using Xunit;
 public class DisplayLayerTests : GameWorld
 {
 	/// <summary>
+	/// The menu arguments are static: without this the main menu would open on the screen the
+	/// previous test left in them.
+	/// </summary>
+	public DisplayLayerTests()
+	{
+		SceneManager.arguments = null;
+	}
+
+	/// <summary>
 	/// Starts the game, then opens the main menu on the given screen the way the menus pass it on.
 	/// </summary>
 	private static void OpenMenu(string szScreen, int nStage)
@@ -101,7 +110,7 @@ public class DisplayLayerTests : GameWorld
 		turned.x = 384;
 		turned.y = 512;
 		turned.rotation = 90;
-		GUISystemOld.AddWindow(turned);
+		GUISystemOld.AddModalWindow(turned);
 		// 200x90 centred, stretched to 400 wide, then turned upright around (384, 512)
 		GUIButtonOld button = GUIUtil.CreateButton("turned", 0, 0, "Buttons", "btn_large", null, null, 0, 0, true);
 		button.scaleX = 2;
