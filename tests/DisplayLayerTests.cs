@@ -18,15 +18,6 @@ using Xunit;
 public class DisplayLayerTests : GameWorld
 {
 	/// <summary>
-	/// The menu arguments are static: without this the main menu would open on the screen the
-	/// previous test left in them.
-	/// </summary>
-	public DisplayLayerTests()
-	{
-		SceneManager.arguments = null;
-	}
-
-	/// <summary>
 	/// Starts the game, then opens the main menu on the given screen the way the menus pass it on.
 	/// </summary>
 	private static void OpenMenu(string szScreen, int nStage)

@@ -22,6 +22,8 @@ public abstract class GameWorld : IDisposable
 		Directory.CreateDirectory(szProfile);
 		StandIn.PersistentDataPath = szProfile;
 		Scenes.Register();
+		// The scene arguments are static: the main menu would open on the screen a previous test left.
+		Evlenex.Systems.SceneManagerSystem.SceneManager.arguments = null;
 	}
 
 	public virtual void Dispose()
