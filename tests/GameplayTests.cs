@@ -16,21 +16,6 @@ using Xunit;
 public class GameplayTests : GameWorld
 {
 	/// <summary>
-	/// SceneManager.arguments outlives the stand-in's reset, and a "StageSelect" left in it makes the
-	/// main menu open on stage select, so it is cleared before and after each test.
-	/// </summary>
-	public GameplayTests()
-	{
-		SceneManager.arguments = null;
-	}
-
-	public override void Dispose()
-	{
-		SceneManager.arguments = null;
-		base.Dispose();
-	}
-
-	/// <summary>
 	/// Starts the game as a returning player (so GameManager updates the gears) and opens a level
 	/// the way LevelSelect does.
 	/// </summary>
@@ -253,19 +238,13 @@ public class GameplayTests : GameWorld
 		Assert.Empty(Shown("COLLECT 4 MORE STARS\nTO UNLOCK\nCLOCK TOWER"));
 	}
 
-	/// <summary>
-	/// The edit and arrow buttons of the debug menus have no placeholder art in this build, so they
-	/// are pressed and released directly.
-	/// </summary>
 	[Fact]
 	public void GearAndTargetMenusEditTheLevel()
 	{
 		PlayLevel(0, 0);
-		GearMenu gearMenu = new GearMenu();
-		GUISystemOld.AddWindow(gearMenu);
-		GUIWindowOld editGear0 = gearMenu.GetWindowByName("editBtn");
-		editGear0.OnMouseDown(Vector2.zero);
-		editGear0.OnMouseUp(Vector2.zero);
+		GUISystemOld.AddWindow(new GearMenu());
+		Frames();
+		ClickOn("btn_edit");
 		Frames();
 		Click(394, 232);
 		Assert.Equal(6, GameManager.driveGearController.DriveGears[0].teeth);
@@ -277,11 +256,9 @@ public class GameplayTests : GameWorld
 		}
 		Assert.Equal(20, GameManager.driveGearController.DriveGears[0].teeth);
 
-		TargetMenu targetMenu = new TargetMenu();
-		GUISystemOld.AddWindow(targetMenu);
-		GUIWindowOld toothUp = targetMenu.GetWindowByName("TargetwWindow0").GetWindowByName("toothUpBtn");
-		toothUp.OnMouseDown(Vector2.zero);
-		toothUp.OnMouseUp(Vector2.zero);
+		GUISystemOld.AddWindow(new TargetMenu());
+		Frames();
+		ClickOn("arrowUp");
 		Frames();
 		Assert.Equal(6, Main.stageData[0].levelData[0].TargetsData[0].TargetTooth);
 		Assert.Contains(Shown("Target 6"), v => v.Path.EndsWith("TargetwWindow0/TextField"));
@@ -299,8 +276,7 @@ public class GameplayTests : GameWorld
 		rotation.AddComponent<TutorialRotation>();
 		Wait(1.5f);
 
-		// The try-it button, below the replay button.
-		ClickOn("btn_large", 1);
+		ClickOn("tutorial_tryit");
 		Frames();
 		Assert.False(UserProfile.firstTimeUser);
 		Assert.False(GameManager.Paused);
