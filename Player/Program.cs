@@ -69,11 +69,25 @@ public static class Program
 			StandIn.RunFrame(FRAME_TIME);
 			break;
 		case "wait": StandIn.RunFor(float.Parse(szArgs, CultureInfo.InvariantCulture), FRAME_TIME); break;
-		case "screen": Console.Write(StandIn.DescribeVisible()); break;
+		case "screen": PrintScreen(); break;
 		case "quit": return false;
 		default: Console.WriteLine("Unknown command: " + parts[0]); break;
 		}
 		return true;
+	}
+
+	/// <summary>
+	/// Prints every visible object: its path, centre and size in GUI units (origin top-left, y down)
+	/// and its texture name or text.
+	/// </summary>
+	private static void PrintScreen()
+	{
+		foreach (VisibleObject obj in StandIn.ListVisible())
+		{
+			Vector3 pt = Camera.main.WorldToScreenPoint(obj.Position);
+			Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "{0} at ({1:0.#}, {2:0.#}) size {3:0.#}x{4:0.#}: {5}",
+				obj.Path, pt.x, Screen.height - pt.y, obj.Size.x, obj.Size.y, obj.Content.Replace("\n", "\\n")));
+		}
 	}
 
 	/// <summary>
