@@ -102,12 +102,6 @@ namespace UnityEngine
 			set { m_LocalScale = value; }
 		}
 
-		public Vector3 localEulerAngles
-		{
-			get { return m_LocalRotation.eulerAngles; }
-			set { m_LocalRotation = Quaternion.Euler(value); }
-		}
-
 		/// Setting the parent keeps the LOCAL position, rotation and scale as they are
 		/// (like Unity's SetParent(p, false)), so the world placement follows the new parent.
 		public Transform parent
@@ -132,17 +126,6 @@ namespace UnityEngine
 				if (!ReferenceEquals(p, null))
 					p.m_Children.Add(this);
 				StandInWorld.RefreshActivation(m_GameObject);
-			}
-		}
-
-		public Transform root
-		{
-			get
-			{
-				Transform t = this;
-				while (!ReferenceEquals(t.m_Parent, null))
-					t = t.m_Parent;
-				return t;
 			}
 		}
 
@@ -171,12 +154,6 @@ namespace UnityEngine
 			set { m_LocalRotation = ReferenceEquals(m_Parent, null) ? value : Quaternion.Inverse(m_Parent.rotation) * value; }
 		}
 
-		public Vector3 eulerAngles
-		{
-			get { return rotation.eulerAngles; }
-			set { rotation = Quaternion.Euler(value); }
-		}
-
 		/// Scale accumulated through the hierarchy (rotation skew ignored).
 		public Vector3 lossyScale
 		{
@@ -189,8 +166,6 @@ namespace UnityEngine
 			get { return rotation * Vector3.up; }
 			set { rotation = Quaternion.Euler(0f, 0f, Mathf.Atan2(-value.x, value.y) * Mathf.Rad2Deg); }
 		}
-
-		public Vector3 right { get { return rotation * Vector3.right; } }
 
 		/// Local point -> world: scale, then rotation, then translation, up the hierarchy.
 		public Vector3 TransformPoint(Vector3 position)

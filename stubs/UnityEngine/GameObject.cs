@@ -46,8 +46,6 @@ namespace UnityEngine
 			set { SetActive(value); }
 		}
 
-		public bool activeSelf { get { return m_bActiveSelf; } }
-
 		public bool activeInHierarchy
 		{
 			get

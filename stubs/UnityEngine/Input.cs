@@ -22,7 +22,6 @@ namespace UnityEngine
 		static bool s_bFrameUp;
 		static readonly HashSet<KeyCode> s_FrameKeys = new HashSet<KeyCode>();
 		static readonly HashSet<KeyCode> s_FrameDown = new HashSet<KeyCode>();
-		static readonly HashSet<KeyCode> s_FrameUp = new HashSet<KeyCode>();
 		static HashSet<KeyCode> s_PrevKeys = new HashSet<KeyCode>();
 		static string s_szInputString = "";
 
@@ -47,13 +46,6 @@ namespace UnityEngine
 			return s_FrameDown.Contains(key);
 		}
 
-		public static bool GetKeyUp(KeyCode key)
-		{
-			if (key == KeyCode.Mouse0)
-				return s_bFrameUp;
-			return s_FrameUp.Contains(key);
-		}
-
 		/// A key or mouse button held this frame (typed text counts as a key).
 		public static bool anyKey { get { return s_bFrameHeld || s_FrameKeys.Count > 0 || s_szInputString.Length > 0; } }
 
@@ -74,10 +66,6 @@ namespace UnityEngine
 			foreach (KeyCode k in s_FrameKeys)
 				if (!s_PrevKeys.Contains(k) || s_PressedKeys.Contains(k))
 					s_FrameDown.Add(k);
-			s_FrameUp.Clear();
-			foreach (KeyCode k in s_PrevKeys)
-				if (!s_FrameKeys.Contains(k))
-					s_FrameUp.Add(k);
 			s_PressedKeys.Clear();
 
 			s_szInputString = s_szPendingText;
@@ -91,7 +79,6 @@ namespace UnityEngine
 			s_FrameKeys.Clear();
 			s_FrameKeys.UnionWith(s_HeldKeys);
 			s_FrameDown.Clear();
-			s_FrameUp.Clear();
 			s_bFrameDown = false;
 			s_bFrameUp = false;
 			s_szInputString = "";
@@ -115,7 +102,6 @@ namespace UnityEngine
 			s_PressedKeys.Clear();
 			s_FrameKeys.Clear();
 			s_FrameDown.Clear();
-			s_FrameUp.Clear();
 			s_PrevKeys = new HashSet<KeyCode>();
 			s_szPendingText = "";
 			s_szInputString = "";
@@ -169,11 +155,9 @@ namespace UnityEngine
 	{
 		internal static float s_fDeltaTime;
 		internal static float s_fTime;
-		internal static int s_nFrameCount;
 
 		public static float deltaTime { get { return s_fDeltaTime; } }
 		public static float time { get { return s_fTime; } }
-		public static int frameCount { get { return s_nFrameCount; } }
 	}
 
 	public struct Resolution

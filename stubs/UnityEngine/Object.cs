@@ -104,27 +104,6 @@ namespace UnityEngine
 			return StandInWorld.Instantiate(original);
 		}
 
-		public static Object FindObjectOfType(Type type)
-		{
-			Object[] all = FindObjectsOfType(type);
-			return all.Length > 0 ? all[0] : null;
-		}
-
-		public static Object[] FindObjectsOfType(Type type)
-		{
-			List<Object> result = new List<Object>();
-			foreach (GameObject go in StandInWorld.Objects)
-			{
-				if (go.m_bDestroyed)
-					continue;
-				if (type.IsInstanceOfType(go))
-					result.Add(go);
-				foreach (Component c in go.m_Components)
-					if (!c.m_bDestroyed && type.IsInstanceOfType(c))
-						result.Add(c);
-			}
-			return result.ToArray();
-		}
 	}
 
 	[AttributeUsage(AttributeTargets.Field, Inherited = true, AllowMultiple = false)]

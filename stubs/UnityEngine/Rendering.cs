@@ -9,7 +9,6 @@ namespace UnityEngine
 	{
 		public bool orthographic = true;
 		public float orthographicSize = 5f;
-		float m_fAspect = -1f;
 
 		/// The driver's StandIn.MainCamera if set and alive, else the first enabled camera on an active scene object.
 		public static Camera main
@@ -37,13 +36,7 @@ namespace UnityEngine
 		/// Screen.width / Screen.height unless set.
 		public float aspect
 		{
-			get { return m_fAspect > 0f ? m_fAspect : (float)Screen.width / Screen.height; }
-			set { m_fAspect = value; }
-		}
-
-		public void ResetAspect()
-		{
-			m_fAspect = -1f;
+			get { return (float)Screen.width / Screen.height; }
 		}
 
 		/// Orthographic mapping of screen pixels (origin bottom-left) to the world; z is the distance from the camera.

@@ -52,7 +52,7 @@ namespace UnityEngine
 			StandInWorld.LoadScene(name);
 		}
 
-		/// One frame: input edges, Start/Update/LateUpdate, audio and animation time, destroys, a pending LoadLevel.
+		/// One frame: input edges, Start/Update, audio and animation time, destroys, a pending LoadLevel.
 		public static void RunFrame(float dt)
 		{
 			StandInWorld.RunFrame(dt);
@@ -163,7 +163,6 @@ namespace UnityEngine
 			Input.ResetAll();
 			Time.s_fDeltaTime = 0f;
 			Time.s_fTime = 0f;
-			Time.s_nFrameCount = 0;
 			Log.Clear();
 			Errors.Clear();
 			Screen.s_nWidth = Screen.DefaultWidth;

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine (UnityEngine): the world behind the API - the scene's objects, component
-// creation, lifecycle dispatch by name (Awake, OnEnable, Start, Update, LateUpdate, OnDisable, OnDestroy),
+// creation, lifecycle dispatch by name (Awake, OnEnable, Start, Update, OnDisable, OnDestroy),
 // end-of-frame destruction, Instantiate and scene loading. Internal; the driver is StandIn.
 using System;
 using System.Collections;
@@ -165,11 +165,10 @@ namespace UnityEngine
 		{
 			Time.s_fDeltaTime = dt;
 			Time.s_fTime += dt;
-			Time.s_nFrameCount++;
 			Input.BeginFrame();
 
 			GameObject[] gos = Objects.ToArray();
-			// Start for every runnable component that has not started yet, then Update, then LateUpdate.
+			// Start for every runnable component that has not started yet, then Update.
 			foreach (GameObject go in gos)
 				foreach (Component c in go.m_Components.ToArray())
 					if (CanRun(c))
@@ -181,10 +180,6 @@ namespace UnityEngine
 						EnsureStarted(c);
 						Invoke(c, "Update");
 					}
-			foreach (GameObject go in gos)
-				foreach (Component c in go.m_Components.ToArray())
-					if (CanRun(c) && c.m_bStarted)
-						Invoke(c, "LateUpdate");
 			foreach (GameObject go in gos)
 				if (IsLiveInScene(go))
 					foreach (Component c in go.m_Components.ToArray())
