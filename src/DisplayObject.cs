@@ -25,8 +25,6 @@ public class DisplayObject : MonoBehaviour
 	private bool m_bMasked;
 	private float m_fShownAlpha = 1.0f;
 
-	public DisplayObject() { }
-
 	public float x { get { return m_vPosition.x; } set { m_vPosition.x = value; RefreshPos(); } }
 	public float y { get { return m_vPosition.y; } set { m_vPosition.y = value; RefreshPos(); } }
 	public float z { get { return m_vPosition.z; } set { m_vPosition.z = value; RefreshPos(); } }

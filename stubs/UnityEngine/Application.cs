@@ -100,11 +100,6 @@ namespace UnityEngine
 			if (index >= 0 && index < s_Names.Length)
 				s_nLevel = index;
 		}
-
-		public static void SetQualityLevel(int index)
-		{
-			SetQualityLevel(index, true);
-		}
 	}
 
 	public sealed class SystemInfo

@@ -9,21 +9,17 @@ namespace UnityEngine
 		internal float m_fLength;
 		internal int m_nFrequency = 44100;
 		internal int m_nSamples;
-		internal int m_nChannels = 1;
 
-		internal AudioClip(string name, int frequency, int samples, int channels)
+		internal AudioClip(string name, int frequency, int samples)
 		{
 			m_szName = name ?? "";
 			m_nFrequency = frequency > 0 ? frequency : 44100;
 			m_nSamples = Math.Max(0, samples);
-			m_nChannels = channels > 0 ? channels : 1;
 			m_fLength = (float)m_nSamples / m_nFrequency;
 		}
 
 		public float length { get { return m_fLength; } }
 		public int frequency { get { return m_nFrequency; } }
-		public int samples { get { return m_nSamples; } }
-		public int channels { get { return m_nChannels; } }
 	}
 
 	public sealed class AudioSource : Behaviour

@@ -160,11 +160,10 @@ namespace UnityEngine
 			get { return ReferenceEquals(m_Parent, null) ? m_LocalScale : Vector3.Scale(m_Parent.lossyScale, m_LocalScale); }
 		}
 
-		/// World up (local y axis); setting it rotates about z only.
+		/// World up (local y axis).
 		public Vector3 up
 		{
 			get { return rotation * Vector3.up; }
-			set { rotation = Quaternion.Euler(0f, 0f, Mathf.Atan2(-value.x, value.y) * Mathf.Rad2Deg); }
 		}
 
 		/// Local point -> world: scale, then rotation, then translation, up the hierarchy.

@@ -212,7 +212,6 @@ namespace UnityEngine
 		public float lineSpacing { get; set; }
 		public TextAnchor anchor { get; set; }
 		public TextAlignment alignment { get; set; }
-		public float offsetZ { get; set; }
 
 		public TextMesh()
 		{

@@ -187,7 +187,7 @@ namespace UnityEngine
 			else
 				Debug.LogWarning("Resources.Load: '" + file + "' is not a WAV file; using an empty clip.");
 			int frameBytes = Math.Max(1, channels) * Math.Max(1, bits / 8);
-			return new AudioClip(name, rate, dataBytes / frameBytes, channels);
+			return new AudioClip(name, rate, dataBytes / frameBytes);
 		}
 
 		// A template object (not in the scene, never updated) with the listed components; Instantiate makes live copies.
