@@ -1,4 +1,5 @@
 using System.Reflection;
+using Engine.Core.Graphics;
 using UnityEngine;
 
 /// <summary>
@@ -25,10 +26,11 @@ public static class Scenes
 		new GameObject("EventTracker").AddComponent<EventTracker>();
 		CreateCamera();
 
-		GameObject splash = new GameObject("Splash");
-		splash.transform.position = new Vector3(384, -512, 10);
+		GameObject splash = GraphicsUtility.CreateQuad();
+		splash.name = "Splash";
+		splash.transform.position = new Vector3(0, 0, 10);
 		splash.transform.localScale = new Vector3(768, 1024, 1);
-		Renderer splashRenderer = splash.AddComponent<MeshRenderer>();
+		Renderer splashRenderer = splash.renderer;
 
 		SetField(new GameObject("Main").AddComponent<Main>(), "m_Splash", splashRenderer);
 	}

@@ -2,8 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// Old-GUI graphic: a sprite or quad on a GameObject, in GUI units (origin top-left, y down).
-/// A sprite is drawn by a quad child from its top-left registration point; visibility and
-/// alpha carry down to the display objects under it.
+/// A sprite is drawn by a one-unit quad child whose top-left corner is at the registration point,
+/// scaled to the sprite's size; visibility and alpha carry down to the display objects under it.
 /// </summary>
 public class DisplayObject : MonoBehaviour
 {
@@ -48,7 +48,7 @@ public class DisplayObject : MonoBehaviour
 	public DisplayObject mask { set { m_Mask = value; RefreshDisplay(); } }
 	public object userData { get { return m_UserData; } set { m_UserData = value; } }
 	/// <summary>
-	/// Reparents the object and keeps its GUI position in the new parent.
+	/// Reparents the object and keeps its GUI position, rotation and scale in the new parent.
 	/// </summary>
 	public Transform parent
 	{
@@ -57,6 +57,8 @@ public class DisplayObject : MonoBehaviour
 		{
 			transform.parent = value;
 			RefreshPos();
+			RefreshScale();
+			rotation = m_fRotation;
 			RefreshDisplay();
 		}
 	}
@@ -71,7 +73,10 @@ public class DisplayObject : MonoBehaviour
 		// Sprites from GraphicsUtility already hold their quad; containers and text have none
 		m_Renderer = GetComponentInChildren(typeof(Renderer)) as Renderer;
 		if (m_Renderer != null && m_Renderer.transform != transform)
-		{ m_Quad = m_Renderer.transform; }
+		{
+			m_Quad = m_Renderer.transform;
+			RefreshQuad();
+		}
 	}
 
 	public void setTexture(Texture texture)
@@ -100,11 +105,11 @@ public class DisplayObject : MonoBehaviour
 	/// </summary>
 	public virtual bool hitTestPoint(Vector2 pt)
 	{
-		if (m_Quad == null || m_vSize.x == 0.0f || m_vSize.y == 0.0f)
+		if (m_Quad == null || m_Quad.localScale.x == 0.0f || m_Quad.localScale.y == 0.0f)
 		{ return false; }
 
 		Vector3 vLocal = m_Quad.InverseTransformPoint(pt.x, pt.y, m_Quad.position.z);
-		return (Mathf.Abs(vLocal.x) <= 0.5f && Mathf.Abs(vLocal.y) <= 0.5f);
+		return (vLocal.x >= 0.0f && vLocal.x <= 1.0f && vLocal.y <= 0.0f && vLocal.y >= -1.0f);
 	}
 
 	/// <summary>
@@ -125,8 +130,14 @@ public class DisplayObject : MonoBehaviour
 	public virtual void release()
 	{ Destroy(gameObject); }
 
+	/// <summary>
+	/// Local x and -y; z is the world depth handed out by the depth refresh.
+	/// </summary>
 	protected virtual void RefreshPos()
-	{ transform.localPosition = new Vector3(m_vPosition.x, -m_vPosition.y, m_vPosition.z); }
+	{
+		float fParentZ = (transform.parent == null) ? 0.0f : transform.parent.position.z;
+		transform.localPosition = new Vector3(m_vPosition.x, -m_vPosition.y, m_vPosition.z - fParentZ);
+	}
 
 	protected Renderer GetRenderer()
 	{ return m_Renderer; }
@@ -170,7 +181,7 @@ public class DisplayObject : MonoBehaviour
 	private void RefreshQuad()
 	{
 		m_Quad.localScale = new Vector3(m_vSize.x, m_vSize.y, 1.0f);
-		m_Quad.localPosition = new Vector3(m_vOffset.x + m_vSize.x / 2.0f, -(m_vOffset.y + m_vSize.y / 2.0f), 0.0f);
+		m_Quad.localPosition = new Vector3(m_vOffset.x, -m_vOffset.y, 0.0f);
 	}
 
 	/// <summary>
@@ -187,11 +198,11 @@ public class DisplayObject : MonoBehaviour
 	private void AddQuadBounds(Transform node, ref Vector2 vMin, ref Vector2 vMax)
 	{
 		DisplayObject disp = node.GetComponent(typeof(DisplayObject)) as DisplayObject;
-		if (disp != null && disp.m_Quad != null && disp.m_vSize != Vector2.zero)
+		if (disp != null && disp.m_Quad != null && (Vector2)disp.m_Quad.localScale != Vector2.zero)
 		{
 			for (int nCorner = 0; nCorner < 4; ++nCorner)
 			{
-				Vector3 vLocal = transform.InverseTransformPoint(disp.m_Quad.TransformPoint((nCorner & 1) - 0.5f, (nCorner >> 1) - 0.5f, 0.0f));
+				Vector3 vLocal = transform.InverseTransformPoint(disp.m_Quad.TransformPoint(nCorner & 1, -(nCorner >> 1), 0.0f));
 				vMin = new Vector2(Mathf.Min(vMin.x, vLocal.x), Mathf.Min(vMin.y, vLocal.y));
 				vMax = new Vector2(Mathf.Max(vMax.x, vLocal.x), Mathf.Max(vMax.y, vLocal.y));
 			}

@@ -1,8 +1,9 @@
 using UnityEngine;
+using Engine.Core.Graphics;
 
 /// <summary>
 /// New-GUI textured quad drawn from the GUI registration point (top-left, y down): the texture
-/// sits on a unit quad child (with Quad) scaled to its size.
+/// sits on a one-unit quad child (with Quad) whose top-left corner is at the point, scaled to its size.
 /// </summary>
 public class Sprite : MonoBehaviour
 {
@@ -46,10 +47,12 @@ public class Sprite : MonoBehaviour
 		Quad q = GetComponentInChildren<Quad>();
 		if (q == null)
 		{
-			GameObject go = new GameObject("Quad");
+			GameObject go = GraphicsUtility.CreateQuad();
 			go.layer = gameObject.layer;
 			go.transform.parent = transform;
-			go.AddComponent<MeshRenderer>();
+			go.transform.localPosition = Vector3.zero;
+			go.transform.localRotation = Quaternion.identity;
+			go.transform.localScale = Vector3.one;
 			q = go.AddComponent<Quad>();
 		}
 		m_Renderer = q.renderer;
@@ -69,7 +72,7 @@ public class Sprite : MonoBehaviour
 		m_Texture = texture;
 		quad.material.mainTexture = texture;
 		quad.transform.localScale = new Vector3(texture.width, texture.height, 1f);
-		quad.transform.localPosition = new Vector3(texture.width * 0.5f, -texture.height * 0.5f, 0f);
+		quad.transform.localPosition = Vector3.zero;
 	}
 
 	/// <summary>
@@ -81,7 +84,7 @@ public class Sprite : MonoBehaviour
 		quad.material.shader = Shader.Find("Depth Mask");
 		quad.material.mainTexture = null;
 		quad.transform.localScale = new Vector3(fWidth, fHeight, 1f);
-		quad.transform.localPosition = new Vector3(fX + fWidth * 0.5f, fY - fHeight * 0.5f, 0f);
+		quad.transform.localPosition = new Vector3(fX, fY, 0f);
 	}
 
 	/// <summary>
@@ -94,7 +97,7 @@ public class Sprite : MonoBehaviour
 			return false;
 		}
 		Vector3 local = quad.transform.InverseTransformPoint(pt.x, pt.y, quad.transform.position.z);
-		return Mathf.Abs(local.x) <= 0.5f && Mathf.Abs(local.y) <= 0.5f;
+		return local.x >= 0f && local.x <= 1f && local.y <= 0f && local.y >= -1f;
 	}
 
 	private void Priv_RefreshColor()

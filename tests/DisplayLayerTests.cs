@@ -1,9 +1,11 @@
 using System;
 using System.IO;
 using System.Linq;
+using Engine.Core.Graphics;
 using Engine.Library.Utilities;
 using Engine.Systems.GUISys;
 using Engine.Systems.LocalAssets;
+using Engine.Systems.SpriteAnimation;
 using Evlenex.Systems.EventHandling;
 using Evlenex.Systems.SceneManagerSystem;
 using Game.Menus;
@@ -186,6 +188,45 @@ public class DisplayLayerTests : GameWorld
 		Assert.Contains("\n", field.GetComponent<TextMesh>().text);
 		Assert.True(bounds.size.x <= 200 && bounds.size.y <= 20);
 		Assert.True(field.GetComponent<TextMesh>().characterSize < 12 + GameFonts.fontBigWhite.sizeOffset);
+	}
+
+	[Fact]
+	public void AnimationFramesAndTextBoxesCoverTheirRectangles()
+	{
+		StartGame();
+		// Frames of 40x30 drawn 5 right and 6 down of the sprite's corner, then of 20x10 at the corner
+		AnimatedSprite sprite = (AnimatedSprite)GraphicsUtility.CreateSprite(typeof(AnimatedSprite));
+		sprite.Initialize(null, SpriteAnimationData.CreateAnimationData("<Animations><Animation Name='a' FrameRate='10' TextureWidth='64' TextureHeight='64' SpriteWidth='40' SpriteHeight='30'>"
+			+ "<Frame Name='1' FrameX='0' FrameY='0' FrameWidth='40' FrameHeight='30' ColorX='5' ColorY='6'/>"
+			+ "<Frame Name='2' FrameX='40' FrameY='0' FrameWidth='20' FrameHeight='10' ColorX='0' ColorY='0'/></Animation></Animations>"));
+		sprite.x = 100;
+		sprite.y = 200;
+		Assert.Equal("(125.0, -221.0, 0.0) 40x30", Box(sprite.GetComponentInChildren<Renderer>().bounds));
+		Assert.Equal(new float[] { 40, 30 }, new[] { sprite.width, sprite.height });
+		Assert.True(sprite.hitTestPoint(new Vector2(106, -207)));
+		Assert.False(sprite.hitTestPoint(new Vector2(104, -207)));
+		sprite.gotoAndStop(2);
+		Assert.Equal(new float[] { 20, 10 }, new[] { sprite.width, sprite.height });
+
+		// A 200x40 box at (10, 20): the background fills it, the border lines run along its edges
+		TextField field = TextField.Create(GameFonts.fontBigWhite, 10, 20, 200, 40);
+		field.background = true;
+		field.border = true;
+		string[] quads = StandIn.ListVisible().Where(v => v.Path == "Quad").Select(v => Box(new Bounds(v.Position, v.Size))).ToArray();
+		Assert.Equal(new[] { "(110.0, -40.0, 0.0) 200x40", "(110.0, -20.5, 0.0) 200x1", "(10.5, -40.0, 0.0) 1x40", "(110.0, -60.5, 0.0) 200x1", "(210.5, -40.0, 0.0) 1x40" }, quads);
+	}
+
+	private static string Box(Bounds bounds)
+	{
+		return bounds.center + " " + bounds.size.x + "x" + bounds.size.y;
+	}
+
+	[Fact]
+	public void LevelButtonsAreDrawnInFrontOfTheBackground()
+	{
+		OpenMenu("LevelSelect", 0);
+		float fBackground = StandIn.ListVisible().Single(v => v.Content == "Main_Menu_BG").Position.z;
+		Assert.All(StandIn.ListVisible().Where(v => v.Content == "levelbase"), v => Assert.True(v.Position.z < fBackground));
 	}
 
 	[Fact]

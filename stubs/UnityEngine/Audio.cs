@@ -107,8 +107,8 @@ namespace UnityEngine
 		bool m_bPlaying;
 		float m_fTime;
 
-		/// The stand-in's own: placeholder animations have no clips, so this is the length played (seconds).
-		public float length = 1f;
+		// The stand-in's own (not Unity's): placeholder animations have no clips, so this is the length played (seconds).
+		internal float m_fLength = 1f;
 
 		/// Plays once the component is awake, as Unity does with a default clip.
 		public bool playAutomatically = true;
@@ -142,7 +142,7 @@ namespace UnityEngine
 			if (!m_bPlaying)
 				return;
 			m_fTime += dt;
-			if (m_fTime >= length && (wrapMode == WrapMode.Default || wrapMode == WrapMode.Once))
+			if (m_fTime >= m_fLength && (wrapMode == WrapMode.Default || wrapMode == WrapMode.Once))
 			{
 				m_bPlaying = false;
 				m_fTime = 0f;

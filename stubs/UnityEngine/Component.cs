@@ -102,8 +102,8 @@ namespace UnityEngine
 			set { m_LocalScale = value; }
 		}
 
-		/// Setting the parent keeps the LOCAL position, rotation and scale as they are
-		/// (like Unity's SetParent(p, false)), so the world placement follows the new parent.
+		/// Setting the parent keeps the world position, rotation and scale (as in Unity 4): the local
+		/// values are recomputed under the new parent.
 		public Transform parent
 		{
 			get { return m_Parent; }
@@ -120,11 +120,17 @@ namespace UnityEngine
 						return;
 					}
 				}
+				Vector3 worldPosition = position, worldScale = lossyScale;
+				Quaternion worldRotation = rotation;
 				if (!ReferenceEquals(m_Parent, null))
 					m_Parent.m_Children.Remove(this);
 				m_Parent = p;
 				if (!ReferenceEquals(p, null))
 					p.m_Children.Add(this);
+				position = worldPosition;
+				rotation = worldRotation;
+				Vector3 parentScale = ReferenceEquals(p, null) ? Vector3.one : p.lossyScale;
+				m_LocalScale = new Vector3(Div(worldScale.x, parentScale.x), Div(worldScale.y, parentScale.y), Div(worldScale.z, parentScale.z));
 				StandInWorld.RefreshActivation(m_GameObject);
 			}
 		}

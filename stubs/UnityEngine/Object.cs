@@ -39,11 +39,13 @@ namespace UnityEngine
 			return ReferenceEquals(o, null) || o.m_bDestroyed;
 		}
 
+		// Two objects are equal only if they are the same one; a destroyed one also equals null.
 		public static bool operator ==(Object x, Object y)
 		{
-			bool xNull = IsNull(x), yNull = IsNull(y);
-			if (xNull || yNull)
-				return xNull && yNull;
+			if (ReferenceEquals(y, null))
+				return IsNull(x);
+			if (ReferenceEquals(x, null))
+				return IsNull(y);
 			return ReferenceEquals(x, y);
 		}
 

@@ -242,8 +242,8 @@ namespace UnityEngine
 		}
 	}
 
-	/// Renderer bounds are world-space: a MeshRenderer is a unit quad centred on its transform,
-	/// or, with a TextMesh on the same object, the text's rectangle; both carried through the hierarchy.
+	/// Renderer bounds are world-space: the text's rectangle with a TextMesh on the same object, else the
+	/// mesh of the object's MeshFilter (none: an empty box at the transform), carried through the hierarchy.
 	public class Renderer : Component
 	{
 		internal Material m_Material;
@@ -294,10 +294,13 @@ namespace UnityEngine
 				Transform t = transform;
 				if (ReferenceEquals(t, null))
 					return new Bounds(Vector3.zero, Vector3.zero);
-				float left = -0.5f, bottom = -0.5f, width = 1f, height = 1f;
-				TextMesh tm = ReferenceEquals(m_GameObject, null) ? null : m_GameObject.GetComponent(typeof(TextMesh)) as TextMesh;
+				float left = 0f, bottom = 0f, width = 0f, height = 0f;
+				TextMesh tm = m_GameObject.GetComponent(typeof(TextMesh)) as TextMesh;
+				MeshFilter filter = m_GameObject.GetComponent(typeof(MeshFilter)) as MeshFilter;
 				if (!ReferenceEquals(tm, null))
 					tm.GetLocalRect(out left, out bottom, out width, out height);
+				else if (!ReferenceEquals(filter, null) && !ReferenceEquals(filter.mesh, null))
+					filter.mesh.GetLocalRect(out left, out bottom, out width, out height);
 				Vector3 a = t.TransformPoint(new Vector3(left, bottom, 0f));
 				Vector3 b = t.TransformPoint(new Vector3(left + width, bottom, 0f));
 				Vector3 c = t.TransformPoint(new Vector3(left, bottom + height, 0f));
@@ -311,6 +314,35 @@ namespace UnityEngine
 
 	public class MeshRenderer : Renderer
 	{
+	}
+
+	/// Vertices, texture coordinates and triangles; only the vertices' extent in x and y is read back.
+	public sealed class Mesh : Object
+	{
+		public Vector3[] vertices { get; set; }
+		public Vector2[] uv { get; set; }
+		public int[] triangles { get; set; }
+
+		internal void GetLocalRect(out float left, out float bottom, out float width, out float height)
+		{
+			float right = 0f, top = 0f;
+			left = bottom = 0f;
+			for (int i = 0; vertices != null && i < vertices.Length; ++i)
+			{
+				Vector3 v = vertices[i];
+				left = i == 0 ? v.x : Math.Min(left, v.x);
+				bottom = i == 0 ? v.y : Math.Min(bottom, v.y);
+				right = i == 0 ? v.x : Math.Max(right, v.x);
+				top = i == 0 ? v.y : Math.Max(top, v.y);
+			}
+			width = right - left;
+			height = top - bottom;
+		}
+	}
+
+	public sealed class MeshFilter : Component
+	{
+		public Mesh mesh { get; set; }
 	}
 
 	public sealed class Gizmos

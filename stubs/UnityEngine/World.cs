@@ -180,11 +180,11 @@ namespace UnityEngine
 						EnsureStarted(c);
 						Invoke(c, "Update");
 					}
+			// Audio and animation run only on active objects with enabled components.
 			foreach (GameObject go in gos)
-				if (IsLiveInScene(go))
-					foreach (Component c in go.m_Components.ToArray())
-						if (!c.m_bDestroyed)
-							c.StandInAdvance(dt);
+				foreach (Component c in go.m_Components.ToArray())
+					if (CanRun(c))
+						c.StandInAdvance(dt);
 
 			FlushDestroys();
 			if (PendingLevel != null)
