@@ -29,6 +29,10 @@ public class DataTests : GameWorld
 		Assert.Contains(targets, target => target.targetType == ItemType.Key && target.PointValue == GameData.GetItemByID(target.itemId).pointValue);
 		Assert.Contains(targets, target => target.PointValue != GameData.GetItemByID(target.itemId).pointValue);
 		Assert.All(targets, target => Assert.Equal(GameData.GetItemByID(target.itemId).asset, target.Asset));
+
+		// The art that the trophy room, the results screen and the level-info dialog load by name
+		Assert.All(GameData.items.Select(item => "trophyroom_" + item.asset).Append("trophyroom_BG"), name => Assert.IsAssignableFrom<Texture>(LocalResources.CreateAsset(string.Empty, name)));
+		Assert.All(new[] { "Prefabs/ButtonAnimation", "Prefabs/ContinueButtonAnimation", "Goomies/Anim_Celebration_Body1", "Goomies/Anim_Celebration_Body2", "Goomies/Anim_Celebration_Body3" }, name => Assert.IsType<GameObject>(LocalResources.CreateAsset(string.Empty, "GameAssets/" + name)));
 	}
 
 	[Fact]
