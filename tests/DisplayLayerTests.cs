@@ -201,7 +201,7 @@ public class DisplayLayerTests : GameWorld
 			+ "<Frame Name='2' FrameX='40' FrameY='0' FrameWidth='20' FrameHeight='10' ColorX='0' ColorY='0'/></Animation></Animations>"));
 		sprite.x = 100;
 		sprite.y = 200;
-		Assert.Equal("(125.0, -221.0, 0.0) 40x30", Box(sprite.GetComponentInChildren<Renderer>().bounds));
+		Assert.Equal("(125, -221) 40x30", Box(sprite.GetComponentInChildren<Renderer>().bounds));
 		Assert.Equal(new float[] { 40, 30 }, new[] { sprite.width, sprite.height });
 		Assert.True(sprite.hitTestPoint(new Vector2(106, -207)));
 		Assert.False(sprite.hitTestPoint(new Vector2(104, -207)));
@@ -213,12 +213,15 @@ public class DisplayLayerTests : GameWorld
 		field.background = true;
 		field.border = true;
 		string[] quads = StandIn.ListVisible().Where(v => v.Path == "Quad").Select(v => Box(new Bounds(v.Position, v.Size))).ToArray();
-		Assert.Equal(new[] { "(110.0, -40.0, 0.0) 200x40", "(110.0, -20.5, 0.0) 200x1", "(10.5, -40.0, 0.0) 1x40", "(110.0, -60.5, 0.0) 200x1", "(210.5, -40.0, 0.0) 1x40" }, quads);
+		Assert.Equal(new[] { "(110, -40) 200x40", "(110, -20.5) 200x1", "(10.5, -40) 1x40", "(110, -60.5) 200x1", "(210.5, -40) 1x40" }, quads);
 	}
 
+	/// <summary>
+	/// "(x, y) WxH" of a drawn rectangle.
+	/// </summary>
 	private static string Box(Bounds bounds)
 	{
-		return bounds.center + " " + bounds.size.x + "x" + bounds.size.y;
+		return "(" + bounds.center.x + ", " + bounds.center.y + ") " + bounds.size.x + "x" + bounds.size.y;
 	}
 
 	[Fact]

@@ -25,14 +25,13 @@ namespace UnityEngine
 		public static void OpenURL(string url)
 		{
 			Console.Out.WriteLine("OpenURL: " + url);
-			StandIn.Log.Add("OpenURL: " + url);
 		}
 
 		public static bool isPlaying { get { return true; } }
 		public static bool isEditor { get { return StandIn.IsEditor; } }
 	}
 
-	/// Each call prints one line to the console and is kept in StandIn.Log (errors also in StandIn.Errors).
+	/// Each call prints one line to the console; errors are also kept in StandIn.Errors.
 	public sealed class Debug
 	{
 		public static void Log(object message)
@@ -75,9 +74,7 @@ namespace UnityEngine
 
 		static void Write(string prefix, object message)
 		{
-			string line = prefix + Text(message);
-			StandIn.Log.Add(line);
-			Console.Out.WriteLine(line);
+			Console.Out.WriteLine(prefix + Text(message));
 		}
 	}
 
@@ -110,8 +107,6 @@ namespace UnityEngine
 	public struct LayerMask
 	{
 		static readonly string[] s_Builtin = { "Default", "TransparentFX", "Ignore Raycast", "", "Water" };
-
-		public int value;
 
 		public static string LayerToName(int layer)
 		{

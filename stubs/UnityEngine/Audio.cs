@@ -31,7 +31,7 @@ namespace UnityEngine
 		public bool loop { get; set; }
 		public float volume { get; set; }
 
-		public AudioSource()
+		internal AudioSource()
 		{
 			volume = 1f;
 		}
@@ -95,11 +95,7 @@ namespace UnityEngine
 	public enum WrapMode
 	{
 		Default = 0,
-		Once = 1,
-		Clamp = 1,
-		Loop = 2,
-		PingPong = 4,
-		ClampForever = 8
+		Loop = 2
 	}
 
 	public sealed class Animation : Behaviour
@@ -109,9 +105,6 @@ namespace UnityEngine
 
 		// The stand-in's own (not Unity's): placeholder animations have no clips, so this is the length played (seconds).
 		internal float m_fLength = 1f;
-
-		/// Plays once the component is awake, as Unity does with a default clip.
-		public bool playAutomatically = true;
 
 		public WrapMode wrapMode { get; set; }
 
@@ -130,19 +123,19 @@ namespace UnityEngine
 			m_fTime = 0f;
 		}
 
+		// Plays once the component is awake, as Unity does with a default clip set to play automatically.
 		internal override void StandInAwake()
 		{
-			if (playAutomatically)
-				Play();
+			Play();
 		}
 
-		// Loop, PingPong and ClampForever keep playing; Default/Once stop after length.
+		// Loop keeps playing; Default stops after the length.
 		internal override void StandInAdvance(float dt)
 		{
 			if (!m_bPlaying)
 				return;
 			m_fTime += dt;
-			if (m_fTime >= m_fLength && (wrapMode == WrapMode.Default || wrapMode == WrapMode.Once))
+			if (m_fTime >= m_fLength && wrapMode == WrapMode.Default)
 			{
 				m_bPlaying = false;
 				m_fTime = 0f;

@@ -12,7 +12,7 @@ namespace UnityEngine
 		internal bool m_bStarted;
 		internal bool m_bEnableCalled;
 
-		public Component()
+		internal Component()
 		{
 			// AddComponent hands over the owner before the constructor runs, so the link exists in ctors.
 			m_GameObject = StandInWorld.s_NextOwner;
@@ -55,7 +55,7 @@ namespace UnityEngine
 	{
 		bool m_bEnabled = true;
 
-		public bool enabled
+		internal bool enabled
 		{
 			get { return m_bEnabled; }
 			set
@@ -135,13 +135,6 @@ namespace UnityEngine
 			}
 		}
 
-		public int childCount { get { return m_Children.Count; } }
-
-		public Transform GetChild(int index)
-		{
-			return m_Children[index];
-		}
-
 		/// Enumerates a snapshot of the children, in order.
 		public IEnumerator GetEnumerator()
 		{
@@ -161,7 +154,7 @@ namespace UnityEngine
 		}
 
 		/// Scale accumulated through the hierarchy (rotation skew ignored).
-		public Vector3 lossyScale
+		internal Vector3 lossyScale
 		{
 			get { return ReferenceEquals(m_Parent, null) ? m_LocalScale : Vector3.Scale(m_Parent.lossyScale, m_LocalScale); }
 		}

@@ -13,9 +13,6 @@ namespace UnityEngine
 		internal bool m_bDontDestroyOnLoad;
 		internal int m_nLayer;
 
-		public GameObject() : this("New Game Object")
-		{
-		}
 
 		public GameObject(string name) : this(name, true)
 		{
@@ -46,7 +43,7 @@ namespace UnityEngine
 			set { SetActive(value); }
 		}
 
-		public bool activeInHierarchy
+		internal bool activeInHierarchy
 		{
 			get
 			{
@@ -57,7 +54,7 @@ namespace UnityEngine
 			}
 		}
 
-		public void SetActive(bool value)
+		internal void SetActive(bool value)
 		{
 			if (m_bActiveSelf == value)
 				return;
@@ -107,7 +104,7 @@ namespace UnityEngine
 		}
 
 		/// Searches this object, then its children depth-first (inactive ones included).
-		public Component GetComponentInChildren(Type type)
+		internal Component GetComponentInChildren(Type type)
 		{
 			Component c = GetComponent(type);
 			if (!ReferenceEquals(c, null))
@@ -119,11 +116,6 @@ namespace UnityEngine
 					return c;
 			}
 			return null;
-		}
-
-		public T GetComponentInChildren<T>() where T : Component
-		{
-			return GetComponentInChildren(typeof(T)) as T;
 		}
 	}
 }

@@ -71,11 +71,6 @@ namespace UnityEngine
 			return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this);
 		}
 
-		public override string ToString()
-		{
-			return name + " (" + GetType().FullName + ")";
-		}
-
 		/// Destroys the object at the end of the current frame (OnDestroy is called then).
 		public static void Destroy(Object obj)
 		{

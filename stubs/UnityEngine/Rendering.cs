@@ -10,14 +10,11 @@ namespace UnityEngine
 		public bool orthographic = true;
 		public float orthographicSize = 5f;
 
-		/// The driver's StandIn.MainCamera if set and alive, else the first enabled camera on an active scene object.
+		/// The first enabled camera on an active scene object.
 		public static Camera main
 		{
 			get
 			{
-				Camera chosen = StandIn.MainCamera;
-				if (chosen != null)
-					return chosen;
 				foreach (GameObject go in StandInWorld.Objects)
 				{
 					if (go.m_bDestroyed || !go.activeInHierarchy)
@@ -34,7 +31,7 @@ namespace UnityEngine
 		}
 
 		/// Screen.width / Screen.height unless set.
-		public float aspect
+		internal float aspect
 		{
 			get { return (float)Screen.width / Screen.height; }
 		}
@@ -98,7 +95,7 @@ namespace UnityEngine
 			m_szName = "";
 		}
 
-		public Material(Material source)
+		internal Material(Material source)
 		{
 			shader = source.shader;
 			color = source.color;
@@ -131,12 +128,12 @@ namespace UnityEngine
 	{
 		public Material material { get; set; }
 
-		public Font()
+		internal Font()
 		{
 			material = new Material(Shader.Find("GUI/Text Shader"));
 		}
 
-		public Font(string name) : this()
+		internal Font(string name) : this()
 		{
 			m_szName = name ?? "";
 			material.m_szName = "Font Material";
@@ -147,22 +144,12 @@ namespace UnityEngine
 	{
 		string m_szText;
 
-		public TextAsset()
-		{
-			m_szText = "";
-		}
-
-		public TextAsset(string text)
+		internal TextAsset(string text)
 		{
 			m_szText = text ?? "";
 		}
 
 		public string text { get { return m_szText; } }
-
-		public override string ToString()
-		{
-			return m_szText;
-		}
 	}
 
 	public enum TextAnchor
@@ -181,16 +168,11 @@ namespace UnityEngine
 	public enum TextAlignment
 	{
 		Left = 0,
-		Center = 1,
-		Right = 2
+		Center = 1
 	}
 
 	public enum FontStyle
 	{
-		Normal = 0,
-		Bold = 1,
-		Italic = 2,
-		BoldAndItalic = 3
 	}
 
 	/// Adding a TextMesh also adds a MeshRenderer (Unity's RequireComponent).
@@ -213,7 +195,7 @@ namespace UnityEngine
 		public TextAnchor anchor { get; set; }
 		public TextAlignment alignment { get; set; }
 
-		public TextMesh()
+		internal TextMesh()
 		{
 			text = "";
 			characterSize = 1f;
@@ -251,7 +233,7 @@ namespace UnityEngine
 
 		public bool enabled { get; set; }
 
-		public Renderer()
+		internal Renderer()
 		{
 			enabled = true;
 		}

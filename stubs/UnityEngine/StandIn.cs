@@ -1,11 +1,9 @@
 // Stand-in for the Unity engine (UnityEngine): the driver API. StandIn is the stand-in's own API, not
 // Unity's: the Player program and the tests use it to register and load scenes, step frames, feed input,
-// set folders and the screen size, reset the world and list what is visible.
+// set folders, reset the world and list what is visible.
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.IO;
-using System.Text;
 
 namespace UnityEngine
 {
@@ -20,12 +18,6 @@ namespace UnityEngine
 		public Vector3 Size;
 		/// The TextMesh text, else the material's texture name, else "".
 		public string Content;
-
-		public override string ToString()
-		{
-			return string.Format(CultureInfo.InvariantCulture, "{0} at ({1:0.##}, {2:0.##}) size {3:0.##}x{4:0.##}: {5}",
-				Path, Position.x, Position.y, Size.x, Size.y, (Content ?? "").Replace("\r", "").Replace("\n", "\\n"));
-		}
 	}
 
 	public static class StandIn
@@ -33,13 +25,8 @@ namespace UnityEngine
 		static string s_szResourcesPath;
 		static string s_szPersistentDataPath;
 
-		/// Every Debug line as printed (with "[Warning] "/"[Error] " prefixes) and OpenURL lines.
-		public static List<string> Log = new List<string>();
 		/// Every error message (Debug.LogError and lifecycle exceptions), without prefix.
 		public static List<string> Errors = new List<string>();
-
-		/// If set (and alive), Camera.main returns it; otherwise the first enabled camera in the scene.
-		public static Camera MainCamera { get; set; }
 
 		public static void RegisterScene(string name, Action build)
 		{
@@ -91,14 +78,6 @@ namespace UnityEngine
 			Input.s_PressedKeys.Add(key);
 		}
 
-		public static void HoldKey(KeyCode key, bool held)
-		{
-			if (held)
-				Input.s_HeldKeys.Add(key);
-			else
-				Input.s_HeldKeys.Remove(key);
-		}
-
 		/// Input.inputString of the next frame.
 		public static void TypeText(string text)
 		{
@@ -146,14 +125,8 @@ namespace UnityEngine
 			return null;
 		}
 
-		public static void SetScreenSize(int width, int height)
-		{
-			Screen.s_nWidth = width;
-			Screen.s_nHeight = height;
-		}
-
 		/// Drops the whole world at once (no OnDestroy): objects, registered scenes, pending destroys and
-		/// loads, input, time, logs, screen size, quality level, loaded resources and shaders, MainCamera.
+		/// loads, input, time, errors, quality level, loaded resources and shaders.
 		/// ResourcesPath and PersistentDataPath are kept.
 		public static void Reset()
 		{
@@ -162,13 +135,8 @@ namespace UnityEngine
 			Shader.ResetAll();
 			Input.ResetAll();
 			Time.s_fDeltaTime = 0f;
-			Time.s_fTime = 0f;
-			Log.Clear();
 			Errors.Clear();
-			Screen.s_nWidth = Screen.DefaultWidth;
-			Screen.s_nHeight = Screen.DefaultHeight;
 			QualitySettings.s_nLevel = QualitySettings.DefaultLevel;
-			MainCamera = null;
 			IsEditor = false;
 		}
 
@@ -228,15 +196,6 @@ namespace UnityEngine
 				result.Add(v);
 			}
 			return result;
-		}
-
-		/// ListVisible, one line each ("Path at (x, y) size WxH: content", newlines in text shown as \n).
-		public static string DescribeVisible()
-		{
-			StringBuilder sb = new StringBuilder();
-			foreach (VisibleObject v in ListVisible())
-				sb.AppendLine(v.ToString());
-			return sb.ToString();
 		}
 
 		static string PathOf(GameObject go)

@@ -164,7 +164,6 @@ namespace UnityEngine
 		internal static void RunFrame(float dt)
 		{
 			Time.s_fDeltaTime = dt;
-			Time.s_fTime += dt;
 			Input.BeginFrame();
 
 			GameObject[] gos = Objects.ToArray();
