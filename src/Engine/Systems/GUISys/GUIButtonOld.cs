@@ -1,6 +1,7 @@
 using UnityEngine;
 using Engine.Core.Graphics;
 using Engine.Systems.LocalAssets;
+using Evlenex.Systems.EventHandling;
 
 namespace Engine.Systems.GUISys
 {
@@ -13,8 +14,10 @@ namespace Engine.Systems.GUISys
 		public const uint BUTTON_UP = 0;
 		public const uint BUTTON_DOWN = 1;
 		public const uint BUTTON_OVER = 2;
-		public const uint UP_STATE = BUTTON_UP, DOWN_STATE = BUTTON_DOWN, OVER_STATE = BUTTON_OVER;
-		public const string MOUSE_CLICK = "mouse_click";
+		public const uint UP_STATE = BUTTON_UP;
+		public const uint DOWN_STATE = BUTTON_DOWN;
+		public const uint OVER_STATE = BUTTON_OVER;
+		public const string MOUSE_CLICK = MouseEvent.CLICK;
 
 		protected uint m_CurrentButtonState;
 		/// <summary>

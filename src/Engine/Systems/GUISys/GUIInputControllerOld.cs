@@ -1,3 +1,5 @@
+using Evlenex.Systems.EventHandling;
+
 namespace Engine.Systems.GUISys
 {
 	/// <summary>
@@ -8,6 +10,6 @@ namespace Engine.Systems.GUISys
 		/// <summary>
 		/// What GUIWindowOld.OnMouseUp dispatches.
 		/// </summary>
-		public const string EVENT_MOUSE_CLICK = "mouse_click";
+		public const string EVENT_MOUSE_CLICK = MouseEvent.CLICK;
 	}
 }
