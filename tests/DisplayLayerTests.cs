@@ -188,26 +188,43 @@ public class DisplayLayerTests : GameWorld
 		Assert.True(field.GetComponent<TextMesh>().characterSize < 12 + GameFonts.fontBigWhite.sizeOffset);
 	}
 
-	[Fact]
-	public void StagePagerSlidesToTheNearestPageAndReportsIt()
+	/// <summary>
+	/// Presses on the stage card, drags it by fBy GUI units (150 is an ordinary swipe, well short
+	/// of half a page) and waits for the slide.
+	/// </summary>
+	private static void Swipe(float fBy)
 	{
-		OpenMenu("StageSelect", 2);
-		// Opening on a stage jumps to its page and lights its dot (dots at 374, 397, 420)
-		Assert.Equal(new float[] { 384 }, VisibleAt("stagecard_2"));
-		Assert.Equal(new float[] { 420 }, VisibleAt("pagingdot_on"));
-
-		// A drag to the right over the card: the card follows the pointer and the click it ends
-		// with is ignored
-		Press(200, 545);
-		MoveTo(400, 545);
-		MoveTo(700, 545);
-		Assert.Equal(new float[] { 884 }, VisibleAt("stagecard_2"));
-		Release(700, 545);
+		Press(384, 545);
+		MoveTo(384 + fBy, 545);
+		Release(384 + fBy, 545);
 		Wait(1);
+	}
 
-		Assert.Equal(new float[] { 384 }, VisibleAt("stagecard_1"));
+	[Fact]
+	public void StagePagerTurnsOnePagePerDragWithinItsPages()
+	{
+		OpenMenu("StageSelect", 1);
+		// Opening on a stage jumps to its page and lights its dot (dots at 374, 397, 420)
+		Assert.Equal(new float[] { 384 }, VisibleAt("stageName_1"));
 		Assert.Equal(new float[] { 397 }, VisibleAt("pagingdot_on"));
+
+		Swipe(150);
+		Assert.Equal(new float[] { 384 }, VisibleAt("stageName_0"));
+		Assert.Equal(new float[] { 374 }, VisibleAt("pagingdot_on"));
+
+		// On the first stage the card follows the pointer, then slides back, and the click the drag
+		// ends with is ignored
+		Press(384, 545);
+		MoveTo(534, 545);
+		Assert.Equal(new float[] { 534 }, VisibleAt("stageName_0"));
+		Release(534, 545);
+		Wait(1);
+		Assert.Equal(new float[] { 384 }, VisibleAt("stageName_0"));
 		Assert.False(IsShown("LevelBtn"));
 		Assert.False(IsShown("Loading"));
+
+		Swipe(-150);
+		Assert.Equal(new float[] { 384 }, VisibleAt("stageName_1"));
+		Assert.Equal(new float[] { 397 }, VisibleAt("pagingdot_on"));
 	}
 }

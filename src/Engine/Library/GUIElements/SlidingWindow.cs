@@ -6,7 +6,8 @@ using Engine.Systems.GUISys;
 namespace Engine.Library.GUIElements
 {
 	/// <summary>
-	/// Horizontal pager: pages sit one page width apart and a drag slides to the nearest.
+	/// Horizontal pager: pages sit one page width apart and a drag turns one page, as
+	/// GUISlidingWindow does.
 	/// </summary>
 	public class SlidingWindow : GUIWindowOld
 	{
@@ -60,8 +61,8 @@ namespace Engine.Library.GUIElements
 		}
 
 		/// <summary>
-		/// A press on a page starts a drag; the pages follow the pointer and on release slide to the
-		/// nearest page.
+		/// A press on a page starts a drag; the pages follow the pointer, and a release more than
+		/// DRAG_DISTANCE from the press turns one page that way, within the pages, then slides.
 		/// </summary>
 		public override void Update(float dt)
 		{
@@ -84,7 +85,12 @@ namespace Engine.Library.GUIElements
 				if (!Input.GetMouseButton(0))
 				{
 					m_bDragging = false;
-					SetSelection(Mathf.Clamp(Mathf.RoundToInt(-m_fScroll / pageWidth), 0, m_Items.Count - 1));
+					int nIndex = m_nSelectedIndex;
+					if (fMouseX - m_fDragStartX < -DRAG_DISTANCE)
+					{ nIndex++; }
+					else if (fMouseX - m_fDragStartX > DRAG_DISTANCE)
+					{ nIndex--; }
+					SetSelection(Mathf.Clamp(nIndex, 0, m_Items.Count - 1));
 				}
 			}
 			else if (m_bMoving)
