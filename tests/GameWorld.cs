@@ -18,7 +18,7 @@ public abstract class GameWorld : IDisposable
 	protected GameWorld()
 	{
 		StandIn.Reset();
-		string szProfile = Path.Combine(Path.GetTempPath(), "gears-tests", Guid.NewGuid().ToString("N"));
+		string szProfile = Path.Combine(Path.GetTempPath(), "gears-tests-" + Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(szProfile);
 		StandIn.PersistentDataPath = szProfile;
 		Scenes.Register();
@@ -29,6 +29,7 @@ public abstract class GameWorld : IDisposable
 	public virtual void Dispose()
 	{
 		StandIn.Reset();
+		Directory.Delete(StandIn.PersistentDataPath, true);
 	}
 
 	/// <summary>
