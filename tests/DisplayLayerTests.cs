@@ -115,7 +115,7 @@ public class DisplayLayerTests : GameWorld
 	}
 
 	[Fact]
-	public void SoundToggleFlipsAndShowsItsThumb()
+	public void SoundToggleFlipsShowsItsThumbAndSetsTheGroupVolume()
 	{
 		StartGame();
 		GUISystemOld.AddModalWindow(new SettingsMenu());
@@ -126,9 +126,11 @@ public class DisplayLayerTests : GameWorld
 
 		Click(384, 410);
 		Assert.Equal(new float[] { 516 }, soundThumbs());
+		Assert.Equal(0f, AudioManager.GetGroupVolume("Sound"));
 
 		Click(384, 410);
 		Assert.Equal(new float[] { 443 }, soundThumbs());
+		Assert.Equal(1f, AudioManager.GetGroupVolume("Sound"));
 	}
 
 	[Fact]
