@@ -42,13 +42,15 @@ public class DisplayLayerTests : GameWorld
 	}
 
 	[Fact]
-	public void LevelButtonClicksOnlyWhenReleasedOverIt()
+	public void LevelButtonClicksOnlyWhenUnlockedAndReleasedOverIt()
 	{
 		OpenMenu("LevelSelect", 0);
 
-		// The first level button is centred at (150, 325); releasing elsewhere is no click
+		// The first level button is centred at (150, 325); releasing elsewhere is no click, nor is
+		// a click on the locked second level at (265, 325)
 		Press(150, 325);
 		Release(600, 900);
+		Click(265, 325);
 		Frames(2);
 		Assert.Equal("MainMenu", Application.loadedLevelName);
 

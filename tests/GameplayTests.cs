@@ -295,4 +295,107 @@ public class GameplayTests : GameWorld
 		Assert.Equal(5, LargeGear.currentTooth);
 		Assert.Single(Shown(GameData.GetTrophyByCondition("SaveGoomy_1").description));
 	}
+
+	/// <summary>
+	/// Continue resumes, Restart reloads the level, SkipLevel opens the next one, and LevelSelect
+	/// returns to the stage's level selection, where the skipped-to level is unlocked.
+	/// </summary>
+	[Fact]
+	public void ThePauseMenuResumesRestartsSkipsAndLeaves()
+	{
+		PlayLevel(1, 0);
+		ClickOn("settings_BTN");
+		Assert.True(GameManager.Paused);
+		ClickOn("settings_continuetext");
+		Assert.False(GameManager.Paused);
+
+		Turn(0, -300);
+		ClickOn("settings_BTN");
+		ClickOn("btn_replay");
+		Frames(2);
+		Assert.Equal(0, LargeGear.moves);
+
+		ClickOn("settings_BTN");
+		ClickOn("btn_next");
+		Frames(2);
+		Assert.Same(Main.stageData[1].levelData[1], LargeGear.currentLevel);
+
+		ClickOn("settings_BTN");
+		ClickOn("btn_exit");
+		Wait(0.5f);
+		Assert.Single(Shown("stageName_1"));
+		Assert.Single(Shown("levelbase_locked"));
+	}
+
+	[Fact]
+	public void TheHelpMenuPausesTheLevelUntilItCloses()
+	{
+		PlayLevel(0, 0);
+
+		ClickOn("help_BTN");
+		Assert.True(GameManager.Paused);
+		Assert.Single(Shown("help_bg"));
+		Assert.Single(Shown("large_gear_0"));
+
+		ClickOn("popup_btn_close");
+		Assert.False(GameManager.Paused);
+		Assert.Empty(Shown("help_bg"));
+	}
+
+	[Fact]
+	public void ResettingTheGameWipesAndSavesTheProgress()
+	{
+		StartGame();
+		UserProfile.firstTimeUser = false;
+		UserProfile.MarkNextLevelAsSeen(Main.stageData[0].levelData[0]);
+
+		ClickOn("settings_BTN");
+		ClickOn("settings_resetgametext");
+		ClickOn("settings_continuetext");
+		Assert.Single(Shown("GAME RESET"));
+
+		UserProfile.Load();
+		Assert.True(UserProfile.firstTimeUser);
+		Assert.False(UserProfile.GetUserLevel(Main.stageData[0].levelData[1]).Seen);
+	}
+
+	[Fact]
+	public void APowerupAddsItsPoints()
+	{
+		PlayLevel(0, 1);
+
+		// Teeth 7 and 14, then 18 and 22, where the oil can sits
+		Turn(1, 690);
+		Wait(4f);
+		Turn(0, 690);
+		Wait(4f);
+
+		Assert.Equal(22, LargeGear.currentTooth);
+		Assert.Equal(1, GameManager.powerups);
+		Assert.Equal(250, LargeGear.points);
+	}
+
+	/// <summary>
+	/// A replay in three moves (two stars, 200 points) keeps a record of three stars, two moves and
+	/// 450 points.
+	/// </summary>
+	[Fact]
+	public void AReplayWithMoreMovesKeepsTheBestPointsStarsAndMoves()
+	{
+		PlayLevel(0, 1);
+		UserLevelData record = UserProfile.GetUserLevel(LargeGear.currentLevel);
+		record.StarProgress = 3;
+		record.BestMoves = 2;
+		record.Points = 450;
+
+		Turn(0, 300);
+		Wait(2f);
+		Turn(0, 300);
+		Wait(2f);
+		Turn(1, 300);
+		Wait(4f);
+
+		Assert.True(LargeGear.levelCompleteAnimation);
+		Assert.Equal(new[] { 3, 2, 450 }, new[] { record.StarProgress, record.BestMoves, record.Points });
+	}
 }
