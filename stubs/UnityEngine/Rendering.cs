@@ -30,7 +30,7 @@ namespace UnityEngine
 			}
 		}
 
-		/// Screen.width / Screen.height unless set.
+		/// Screen.width / Screen.height.
 		internal float aspect
 		{
 			get { return (float)Screen.width / Screen.height; }
@@ -128,14 +128,10 @@ namespace UnityEngine
 	{
 		public Material material { get; set; }
 
-		internal Font()
-		{
-			material = new Material(Shader.Find("GUI/Text Shader"));
-		}
-
-		internal Font(string name) : this()
+		internal Font(string name)
 		{
 			m_szName = name ?? "";
+			material = new Material(Shader.Find("GUI/Text Shader"));
 			material.m_szName = "Font Material";
 		}
 	}
@@ -307,15 +303,14 @@ namespace UnityEngine
 
 		internal void GetLocalRect(out float left, out float bottom, out float width, out float height)
 		{
-			float right = 0f, top = 0f;
-			left = bottom = 0f;
-			for (int i = 0; vertices != null && i < vertices.Length; ++i)
+			float right = float.MinValue, top = float.MinValue;
+			left = bottom = float.MaxValue;
+			foreach (Vector3 v in vertices)
 			{
-				Vector3 v = vertices[i];
-				left = i == 0 ? v.x : Math.Min(left, v.x);
-				bottom = i == 0 ? v.y : Math.Min(bottom, v.y);
-				right = i == 0 ? v.x : Math.Max(right, v.x);
-				top = i == 0 ? v.y : Math.Max(top, v.y);
+				left = Math.Min(left, v.x);
+				bottom = Math.Min(bottom, v.y);
+				right = Math.Max(right, v.x);
+				top = Math.Max(top, v.y);
 			}
 			width = right - left;
 			height = top - bottom;
