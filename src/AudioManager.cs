@@ -53,13 +53,12 @@ public class AudioManager : MonoBehaviour
 	/// </summary>
 	private void OnDestroy()
 	{
-		// Channels are stopped before the lists are cleared so no AudioSource keeps playing after
-		// the manager is gone.
-		StopAllChannels();
-		// Only the registered instance clears the static, so destroying a duplicate leaves the
-		// live manager reachable.
+		// Only the registered instance stops its channels, before the lists are cleared so no
+		// AudioSource keeps playing after the manager is gone, and clears the static, so destroying
+		// a duplicate leaves the live manager reachable and playing.
 		if (m_Instance == this)
 		{
+			StopAllChannels();
 			m_Instance = null;
 		}
 		m_Channels = null;
@@ -143,9 +142,8 @@ public class AudioManager : MonoBehaviour
 		// handle faster start times
 		if (fStartTime > 0f)
 		{
-			// The offset is scaled by the current sample position over the clip frequency, right
-			// after Play.
-			source.time = fStartTime * (source.timeSamples / clip.frequency);
+			// Playback starts fStartTime seconds into the clip.
+			source.time = fStartTime;
 		}
 
 		internalAudioChannel.m_Owner = this;

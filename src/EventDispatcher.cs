@@ -14,6 +14,7 @@ public class EventDispatcher : EventListener
     /// Listeners set in the inspector are linked once in Start and then dropped; later ones go
     /// through AddEventListener.
     /// </summary>
+    [SerializeField]
     private EventListener[] m_EventListeners = new EventListener[0];
     private List<EventListener> m_Handlers = new List<EventListener>();
     private List<OnReceiveEventCB> m_FunctionHandlers = new List<OnReceiveEventCB>();

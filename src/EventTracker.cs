@@ -86,15 +86,15 @@ public class EventTracker : MonoBehaviour
         if (Input.GetMouseButtonUp(0))
         {
             // Mouse up ends any drag and always logs a click
+            bool bWasDragging = m_bIsDragging;
             m_bIsDown = false;
             m_bIsDragging = false;
 
             Vector3 m_vMouseNow = Input.mousePosition;
             float fDragLen = (m_vMouseNow - m_vMouseStart).magnitude;
 
-            // Uses the same 10 pixel threshold as the start check, so only a press that began a
-            // Drag ends one.
-            if (fDragLen > 10.0f)
+            // Only a press that began a Drag ends one, wherever it is released.
+            if (bWasDragging)
             {
                 Dictionary<string, string> props = CreateMouseEventProperties();
                 props.Add("DragLength", Mathf.FloorToInt(fDragLen).ToString());

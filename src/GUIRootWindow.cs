@@ -35,8 +35,8 @@ public class GUIRootWindow : GUIWindow {
 	}
 
 	/// <summary>
-	/// Each child takes 3 depth units plus whatever its own children use; the first modal in list
-	/// order becomes curModalWindow.
+	/// Each child takes 3 depth units plus whatever its own children use; the first visible modal in
+	/// list order becomes curModalWindow.
 	/// </summary>
 	public override float Internal_RefreshDepths(float fDepth) {
 		this.curModalWindow = null;
@@ -45,7 +45,7 @@ public class GUIRootWindow : GUIWindow {
 			if(!curWnd.isModal)
 				continue;
 
-			if(this.curModalWindow == null)
+			if(this.curModalWindow == null && curWnd.isCurrentlyVisible)
 			{
 				this.curModalWindow = curWnd;
 			}

@@ -42,11 +42,12 @@ public class GUISystem : MonoBehaviour
 
     void Awake()
     {
-        // A second instance logs an error and leaves the existing singleton and root window in
-        // place.
+        // A second instance logs an error, disables itself and leaves the existing singleton and
+        // root window in place.
         if (m_Instance != null)
         {
             Debug.LogError("There is more than one instance of GUISystem on the scene!");
+            enabled = false;
             return;
         }
 
@@ -132,6 +133,8 @@ public class GUISystem : MonoBehaviour
 
     void OnDestroy()
     {
+        if (m_Instance != this)
+            return;
         m_Instance = null;
         m_RootWindow = null;
     }

@@ -95,6 +95,7 @@ public class GUITextField : GUIWindow
 		} 
 		set{			
 			m_TextMesh.anchor = value;
+			m_Anchor = value;
 		}
 	}
 
@@ -208,6 +209,7 @@ public class GUITextField : GUIWindow
 	public static GUITextField Create(FieldType fieldType){
 		GameObject textFieldGo = new GameObject("TextField");
         GUITextField textField = (GUITextField)textFieldGo.AddComponent<GUITextField>();
+		textField.m_FieldType = fieldType;
 		textField.Internal_CreateComponents();
 		
 		return textField;
@@ -521,6 +523,7 @@ public class GUITextField : GUIWindow
 					if(Input.GetKeyDown(KeyCode.Return))
 						DispatchEvent(new TextFieldEvent("textfield_user_submit"));
 					else if(Input.GetKey(KeyCode.Backspace)){
+						int nLength = m_Text.Length;
 						if(Input.GetKeyDown(KeyCode.Backspace)){
 							m_fInputDelayTime = INPUT_DELAY_FIRST_TIME;
 							if(m_Text.Length > 0)
@@ -533,6 +536,8 @@ public class GUITextField : GUIWindow
 							if(m_Text.Length > 0)
 								m_Text = m_Text.Remove(m_Text.Length-1);
 						}
+						if(m_Text.Length != nLength)
+							DispatchEvent(new TextFieldEvent("textfield_user_changed_text"));
 					}
 					else if(Input.inputString.Length > 0){			
 						string c = Input.inputString;
@@ -564,6 +569,10 @@ public class GUITextField : GUIWindow
 				if(m_bIsCursorVisible)
 					m_bIsCursorVisible = false;
 				
+				// A keyboard still open when focus moved away is dropped, so the next focus opens
+				// a new one.
+				m_Keyboard = null;
+				m_bIsKeyboardUsed = false;
 				RefreshOffset();
 				Refresh();
 			}

@@ -27,7 +27,11 @@ public class GUIWindow : EventDispatcher
 	private float m_fZHint;
 	private bool m_bStarted;
 
-	public bool visible { get { return m_bIsVisible; } set { m_bIsVisible = value; RefreshVisibilityImmediate(); } }
+	/// <summary>
+	/// Showing or hiding a modal window refreshes depths, where the root picks the modal window
+	/// that takes input.
+	/// </summary>
+	public bool visible { get { return m_bIsVisible; } set { m_bIsVisible = value; RefreshVisibilityImmediate(); if (m_bIsModal) GUISystem.RefreshDepths(); } }
 	public object userData { get { return m_UserData; } set { m_UserData = value; } }
 	public float x { get { return transform.localPosition.x; } set { transform.localPosition = new Vector3(value, transform.localPosition.y, transform.localPosition.z); } }
 	public float y { get { return -transform.localPosition.y; } set { transform.localPosition = new Vector3(transform.localPosition.x, -value, transform.localPosition.z); } }

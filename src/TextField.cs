@@ -110,8 +110,8 @@ public class TextField : DisplayObject
         get { return m_szText; }
         set
         {
-            // Every assignment re-runs wrapping and shrinking from pass 0, so characterSize can
-            // only go down over the field's life.
+            // Every assignment re-runs wrapping and shrinking from pass 0, so characterSize only
+            // goes down until a format or colour is set again.
             m_szText = value;
             RefreshText(0);
         }
@@ -254,6 +254,8 @@ public class TextField : DisplayObject
         // Applies the format colour through the base colour property after the material is in
         // place.
         color = format.color;
+        // The text is wrapped and shrunk again from the new base size.
+        RefreshText(0);
     }
 
     internal void Initialize()

@@ -102,5 +102,10 @@ public class DataTests : GameWorld
 		Assert.Same(once, ended);
 		Assert.False(once.isPlaying);
 		Assert.True(channel.isPlaying);
+
+		// A sound started half way in ends after the other half.
+		AudioChannel late = AudioManager.PlaySound(clip, false, Vector3.zero, null, "Sound", 1f, clip.length / 2);
+		Wait(clip.length / 2 + 0.1f);
+		Assert.False(late.isPlaying);
 	}
 }

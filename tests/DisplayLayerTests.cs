@@ -97,6 +97,27 @@ public class DisplayLayerTests : GameWorld
 	}
 
 	[Fact]
+	public void ButtonWithoutAnUpGraphicShowsItsOtherGraphicsAndClicks()
+	{
+		StartGame();
+		int nClicks = 0;
+		GUIButtonOld button = GUIUtil.CreateButton("glow", 500, 800, "Buttons", null, "btn_next", "btn_large");
+		button.addEventListener(GUIButtonOld.MOUSE_CLICK, delegate(GameEvent ge) { ++nClicks; });
+		GUISystemOld.AddModalWindow(button);
+
+		// The over graphic is 110 wide, the down graphic 200 (the welcome screen's buttons use it too)
+		MoveTo(550, 840);
+		Assert.Equal(new float[] { 555 }, VisibleAt("btn_next"));
+		Assert.DoesNotContain(600, VisibleAt("btn_large"));
+		Press(550, 840);
+		Assert.Contains(600, VisibleAt("btn_large"));
+		Assert.Empty(VisibleAt("btn_next"));
+		Release(550, 840);
+
+		Assert.Equal(1, nClicks);
+	}
+
+	[Fact]
 	public void ClicksFollowRotatedAndScaledWindows()
 	{
 		StartGame();
@@ -192,6 +213,11 @@ public class DisplayLayerTests : GameWorld
 		Assert.Contains("\n", field.GetComponent<TextMesh>().text);
 		Assert.True(bounds.size.x <= 200 && bounds.size.y <= 20);
 		Assert.True(field.GetComponent<TextMesh>().characterSize < 12 + GameFonts.fontBigWhite.sizeOffset);
+
+		// A new colour keeps the text in its box.
+		field.textColor = new Color(1f, 0f, 0f, 1f);
+		bounds = field.GetComponent<Renderer>().bounds;
+		Assert.True(bounds.size.x <= 200 && bounds.size.y <= 20);
 	}
 
 	[Fact]

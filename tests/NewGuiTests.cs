@@ -192,6 +192,14 @@ public class NewGuiTests : GameWorld
 		Click(190, 230);
 		Assert.Equal("BtnOK:mouse_click", m_Events[2]);
 
+		// Hidden, it takes no input; shown again, it takes all of it.
+		dialog.visible = false;
+		Click(120, 230);
+		Assert.Equal("Outside:mouse_click", m_Events[m_Events.Count - 2]);
+		dialog.visible = true;
+		Click(120, 230);
+		Assert.Single(m_Events, "Outside:mouse_click");
+
 		UnityEngine.Object.Destroy(dialog.gameObject);
 		Frames();
 		Click(190, 230);
@@ -295,6 +303,46 @@ public class NewGuiTests : GameWorld
 
 		Assert.Equal("Bo", field.text);
 		Assert.Equal("Name:textfield_user_submit", m_Events.Last());
+		Assert.Equal(new[] { "Name:textfield_user_changed_text", "Name:textfield_user_changed_text" }, m_Events.Where(e => e.EndsWith("changed_text")));
+	}
+
+	[Fact]
+	public void InputFieldMadeInCodeShowsItsPreviewAndTakesTyping()
+	{
+		StandIn.IsEditor = true;
+		GUITextField field = GUITextField.Create(GUITextField.FieldType.INPUT);
+		field.characterSize = 12;
+		field.hitType = GUITextField.HitType.TEXT;
+		field.previewText = "Your name";
+		GUISystem.root.AddChild(field);
+		field.x = 100;
+		field.y = 200;
+		Frames();
+		Assert.Equal("Your name", field.GetComponentInChildren<TextMesh>().text);
+
+		// The preview's text is what the click hits.
+		Click(130, 210);
+		StandIn.TypeText("Bob");
+		Frames();
+
+		Assert.Equal("Bob", field.text);
+	}
+
+	[Fact]
+	public void DestroyedSecondGUISystemLeavesTheFirstWithItsWindows()
+	{
+		GUIButton button = Widget<GUIButton>("Btn", GUISystem.root, 100, 200, "m_ButtonUp");
+		Log(button);
+		Frames();
+
+		GameObject second = new GameObject("Second GUISystem");
+		second.AddComponent<GUISystem>();
+		UnityEngine.Object.Destroy(second);
+		Frames();
+		Click(150, 230);
+
+		Assert.Contains(StandIn.Errors, e => e.Contains("more than one instance"));
+		Assert.Contains("Btn:mouse_click", m_Events);
 	}
 
 	[Fact]

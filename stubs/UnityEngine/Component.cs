@@ -55,7 +55,7 @@ namespace UnityEngine
 	{
 		bool m_bEnabled = true;
 
-		internal bool enabled
+		public bool enabled
 		{
 			get { return m_bEnabled; }
 			set

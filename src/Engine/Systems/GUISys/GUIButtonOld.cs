@@ -102,17 +102,19 @@ namespace Engine.Systems.GUISys
 			if(m_ButtonGraphicsArr[BUTTON_OVER])
 			{ m_ButtonGraphicsArr[BUTTON_OVER].visible = false; }
 			
-			// Without a down graphic the up graphic stays visible while pressed; this branch
-			// assumes an up graphic also exists.
+			// Without a down graphic the up graphic stays visible while pressed; without an up
+			// graphic there is none to hide.
 			if(m_ButtonGraphicsArr[BUTTON_DOWN] && m_CurrentButtonState == BUTTON_DOWN)
 			{
-				m_ButtonGraphicsArr[BUTTON_UP].visible = false;
+				if(m_ButtonGraphicsArr[BUTTON_UP])
+				{ m_ButtonGraphicsArr[BUTTON_UP].visible = false; }
 				m_ButtonGraphicsArr[BUTTON_DOWN].visible = true;
 			}
 			
 			if(m_ButtonGraphicsArr[BUTTON_OVER] && m_CurrentButtonState == BUTTON_OVER)
 			{
-				m_ButtonGraphicsArr[BUTTON_UP].visible = false;
+				if(m_ButtonGraphicsArr[BUTTON_UP])
+				{ m_ButtonGraphicsArr[BUTTON_UP].visible = false; }
 				m_ButtonGraphicsArr[BUTTON_OVER].visible = true;
 				// The over graphic is shown at half alpha on every refresh.
 				m_ButtonGraphicsArr[BUTTON_OVER].alpha = 0.5f;

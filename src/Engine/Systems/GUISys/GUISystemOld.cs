@@ -184,13 +184,14 @@ namespace Engine.Systems.GUISys
 		}
 		
 		/// <summary>
-		/// Marked modal and pushed onto the modal stack before adding; the last modal added is the
-		/// only one that receives input.
+		/// Marked modal and pushed onto the modal stack before adding, unless AddWindow will reject
+		/// it; the last modal added is the only one that receives input.
 		/// </summary>
 		public static void AddModalWindow(GUIWindowOld window)
 		{
 			window.m_bIsModal = true;
-			m_ModalDialogs.Add(window);
+			if(m_UIElements.IndexOf(window) == -1 && window.parent == null)
+			{ m_ModalDialogs.Add(window); }
 			AddWindow(window, null);
 		}
 		
@@ -198,7 +199,8 @@ namespace Engine.Systems.GUISys
 		{
 			window.m_bIsModal = true;
 			// Inserting changes which modal is on top only if index equals the count.
-			m_ModalDialogs.Insert(index, window);
+			if(m_UIElements.IndexOf(window) == -1 && window.parent == null)
+			{ m_ModalDialogs.Insert(index, window); }
 			AddWindow(window, null);
 		}
 		
