@@ -111,8 +111,8 @@ public class LevelCompleteScene : GUIWindow
 		// Arguments are read as {stars, previous best moves, previous best score}, the order
 		// MainGameScene.levelCompleteCB writes them in.
 		if(SceneManager.arguments != null) m_nStarsGained = (int)SceneManager.arguments[0];
-		int nPrevMoves = (int)SceneManager.arguments[1];
-		int nPrevPoints = (int)SceneManager.arguments[2];
+		int nPrevMoves = SceneManager.arguments != null ? (int)SceneManager.arguments[1] : 0;
+		int nPrevPoints = SceneManager.arguments != null ? (int)SceneManager.arguments[2] : 0;
 		
 		// The extra animation on the next button appears only in stage 0 when no best move count
 		// was stored yet, which is the first clear of a level there.
@@ -448,17 +448,17 @@ public class LevelCompleteScene : GUIWindow
 			}
 			
 			// Once both counters equal their targets this check passes again on every frame while
-			// state 4 lasts, so the badge and chime are handled on each of those frames.
+			// state 4 lasts; the chime plays only on the frame the badge appears.
 			if(m_fCalcMoves == m_nMoves && m_fCalcBestMoves == m_nBestMoves)
 			{
 				bool bSaveBestMove = (m_nMoves < m_nPrevBestMoves) || (m_nPrevBestMoves == 0);
-				m_BestMoves.visible = bSaveBestMove;	
-				if(bSaveBestMove)
+				if(bSaveBestMove && !m_BestMoves.visible)
 				{
 				
 					UnityEngine.AudioClip m_SndHighScore = LocalResources.CreateAsset("Audio", "PingBleep_APtSFX_25") as AudioClip;
 					AudioManager.PlaySound(m_SndHighScore, false, Vector3.zero, null, "Sound");					
 				}
+				m_BestMoves.visible = bSaveBestMove;	
 			}
 		}
 		else if(m_nState == 7 && m_ItemsCollected.Length > 0)

@@ -2,6 +2,7 @@ using System;
 
 using UnityEngine;
 using System.Xml;
+using System.Globalization;
 
 using Game.UserData;
 
@@ -189,24 +190,24 @@ public class StageData
 				switch (position.Attributes["Name"].Value)
 				{
 				case "LargeGear":
-					// float.Parse uses the current culture, so the decimal separator in X and Y
-					// depends on the device locale.
-					stageData[i].largeGearPos = new Vector2(float.Parse(position.Attributes["X"].Value), float.Parse(position.Attributes["Y"].Value));
+					// X and Y are read with the invariant culture, so the decimal point is "." on
+					// every device.
+					stageData[i].largeGearPos = new Vector2(float.Parse(position.Attributes["X"].Value, CultureInfo.InvariantCulture), float.Parse(position.Attributes["Y"].Value, CultureInfo.InvariantCulture));
 					break;
 				case "DriveGear0":
-					stageData[i].drivePositions[0] = new Vector2(float.Parse(position.Attributes["X"].Value), float.Parse(position.Attributes["Y"].Value));
+					stageData[i].drivePositions[0] = new Vector2(float.Parse(position.Attributes["X"].Value, CultureInfo.InvariantCulture), float.Parse(position.Attributes["Y"].Value, CultureInfo.InvariantCulture));
 					break;
 				case "DriveGear1":
-					stageData[i].drivePositions[1] = new Vector2(float.Parse(position.Attributes["X"].Value), float.Parse(position.Attributes["Y"].Value));
+					stageData[i].drivePositions[1] = new Vector2(float.Parse(position.Attributes["X"].Value, CultureInfo.InvariantCulture), float.Parse(position.Attributes["Y"].Value, CultureInfo.InvariantCulture));
 					break;
 				case "DriveGear2":
-					stageData[i].drivePositions[2] = new Vector2(float.Parse(position.Attributes["X"].Value), float.Parse(position.Attributes["Y"].Value));
+					stageData[i].drivePositions[2] = new Vector2(float.Parse(position.Attributes["X"].Value, CultureInfo.InvariantCulture), float.Parse(position.Attributes["Y"].Value, CultureInfo.InvariantCulture));
 					break;
 				case "DriveGear3":
-					stageData[i].drivePositions[3] = new Vector2(float.Parse(position.Attributes["X"].Value), float.Parse(position.Attributes["Y"].Value));
+					stageData[i].drivePositions[3] = new Vector2(float.Parse(position.Attributes["X"].Value, CultureInfo.InvariantCulture), float.Parse(position.Attributes["Y"].Value, CultureInfo.InvariantCulture));
 					break;
 				case "DriveGear4":
-					stageData[i].drivePositions[4] = new Vector2(float.Parse(position.Attributes["X"].Value), float.Parse(position.Attributes["Y"].Value));
+					stageData[i].drivePositions[4] = new Vector2(float.Parse(position.Attributes["X"].Value, CultureInfo.InvariantCulture), float.Parse(position.Attributes["Y"].Value, CultureInfo.InvariantCulture));
 					break;
 				}
 			}

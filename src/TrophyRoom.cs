@@ -56,9 +56,8 @@ public class TrophyRoom : GUIWindow
         // Two slots per collectable, one trophy and one item, so pages are numItems / 6.
         int numItems = GameData.collectables.Length * 2;
 
-        // numItems / 6 is integer division, so CeilToInt receives an already floored value: 7
-        // collectables give 14 / 6 = 2 pages.
-        int pages = Mathf.CeilToInt(numItems / 6);
+        // A part page counts as a page: 7 collectables give 14 / 6 = 3 pages.
+        int pages = Mathf.CeilToInt(numItems / 6f);
         GUIWindow[] pagedWindows = new GUIWindow[pages];
 
         m_Collectables = new List<TrophySlot>();
@@ -143,9 +142,9 @@ public class TrophyRoom : GUIWindow
             GameObject go = (GameObject)GameObject.Instantiate(LocalResources.CreateAsset(string.Empty, "GameAssets/Prefabs/DotPrefab") as GameObject);
             GUIToggleButton btn = go.GetComponent<GUIToggleButton>();
             this.AddChild(btn);
-            // Dots are 30 apart but centred with 27, so a row of 3 begins at -27 plus the
-            // aspect-scaled 381.
-            btn.x = i * 30 - (27 * (amnt - 1) / 2) + 381 * Main.AspectDifference;
+            // Dots are 30 apart and centred, so a row of 3 begins at -30 plus the aspect-scaled
+            // 381.
+            btn.x = i * 30 - (30 * (amnt - 1) / 2f) + 381 * Main.AspectDifference;
             btn.y = 426 + 14;
 
             m_Dots[i] = btn;

@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using Engine.Systems.LocalAssets;
@@ -33,6 +34,26 @@ public class DataTests : GameWorld
 		// The art that the trophy room, the results screen and the level-info dialog load by name
 		Assert.All(GameData.items.Select(item => "trophyroom_" + item.asset).Append("trophyroom_BG"), name => Assert.IsAssignableFrom<Texture>(LocalResources.CreateAsset(string.Empty, name)));
 		Assert.All(new[] { "Prefabs/ButtonAnimation", "Prefabs/ContinueButtonAnimation", "Goomies/Anim_Celebration_Body1", "Goomies/Anim_Celebration_Body2", "Goomies/Anim_Celebration_Body3" }, name => Assert.IsType<GameObject>(LocalResources.CreateAsset(string.Empty, "GameAssets/" + name)));
+
+		// Stage positions read the same on a device whose locale writes 212,5 for 212.5.
+		string szShipped = StandIn.ResourcesPath;
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo commaDecimal = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+		commaDecimal.NumberFormat.NumberDecimalSeparator = ",";
+		commaDecimal.NumberFormat.NumberGroupSeparator = ".";
+		File.WriteAllText(Path.Combine(Application.persistentDataPath, "UserLevels.xml"), File.ReadAllText(Path.Combine(szShipped, "UserLevels.xml")).Replace("\"DriveGear0\" X=\"-212\"", "\"DriveGear0\" X=\"-212.5\""));
+		StandIn.Reset();
+		StandIn.ResourcesPath = Application.persistentDataPath;
+		CultureInfo.CurrentCulture = commaDecimal;
+		try
+		{
+			Assert.Equal(-212.5f, StageData.LoadXML()[0].drivePositions[0].x);
+		}
+		finally
+		{
+			CultureInfo.CurrentCulture = culture;
+			StandIn.ResourcesPath = szShipped;
+		}
 	}
 
 	[Fact]
@@ -63,6 +84,14 @@ public class DataTests : GameWorld
 		Assert.False(UserProfile.firstTimeUser);
 		Assert.Equal(0.25f, AudioManager.GetGroupVolume("Sound"));
 		Assert.Equal(0.5f, AudioManager.GetGroupVolume("Music"));
+
+		// A profile saved before the stage had its last levels gives those levels fresh data.
+		UserProfile.userStageData[0].userLevelData = UserProfile.userStageData[0].userLevelData.Take(2).ToArray();
+		UserProfile.Save();
+		UserProfile.Load();
+		Assert.True(UserProfile.GetUserLevel(Main.stageData[0].levelData[1]).Seen);
+		Assert.True(UserProfile.LevelLocked(0, Main.stageData[0].levelData.Length - 1));
+		Assert.False(UserProfile.GetUserLevel(Main.stageData[0].levelData.Last()).Seen);
 	}
 
 	[Fact]

@@ -255,6 +255,11 @@ public class GameplayTests : GameWorld
 			Click(394, 232);
 		}
 		Assert.Equal(20, GameManager.driveGearController.DriveGears[0].teeth);
+		// A removed tooth takes its glow with it.
+		Click(394, 360);
+		DriveGear gear = GameManager.driveGearController.DriveGears[0];
+		Assert.Equal(19, gear.teeth);
+		Assert.Equal(19, StandIn.FindAll<DisplayObjectGlow>().Count(glow => glow.name == "tooth glow" && glow.transform.parent == gear.window.container));
 
 		GUISystemOld.AddWindow(new TargetMenu());
 		Frames();
@@ -294,6 +299,15 @@ public class GameplayTests : GameWorld
 
 		Assert.Equal(5, LargeGear.currentTooth);
 		Assert.Single(Shown(GameData.GetTrophyByCondition("SaveGoomy_1").description));
+
+		// The goomie animations released at the level's end, even twice, come back with the next level's cage.
+		LargeGear.ReleaseAimations();
+		LargeGear.ReleaseAimations();
+		SceneManager.arguments = new object[] { Main.stageData[0].levelData[1] };
+		StandIn.LoadScene("MainGame");
+		Frames(2);
+		Assert.Same(Main.stageData[0].levelData[1], LargeGear.currentLevel);
+		Assert.Equal(3, StandIn.FindAll<CharacterAnimation>().Count);
 	}
 
 	/// <summary>

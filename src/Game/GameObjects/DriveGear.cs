@@ -259,6 +259,9 @@ namespace Game.GameObjects {
                 m_RootWnd.RemoveGraphic(this.m_toothAssets[removeTooth]);
                 this.m_toothAssets[removeTooth].release();
                 this.m_toothAssets.RemoveAt(removeTooth);
+                m_RootWnd.RemoveGraphic(m_glowTeeth[removeTooth]);
+                m_glowTeeth[removeTooth].release();
+                m_glowTeeth.RemoveAt(removeTooth);
             }
             else if (m_Teeth < 21 && m_toothAssets.Count < m_Teeth) {
                 // Need to reset our gear rotation temporarily so our teeth lineup correctly

@@ -331,6 +331,7 @@ namespace Game.GameObjects
 		/// </returns>
 		private static GUIWindowOld CreateCage()
 		{
+			m_GoomieAnims = new CharacterAnimation[3];
 			GUIWindowOld cageWnd = new GUIWindowOld();
 			DisplayObject cage = LocalResources.CreateCenteredSprite( "Cages", "cageback_"+m_CurrentLevel.stage.stageID );
 			cageWnd.AddGraphic( cage, true );
@@ -557,6 +558,9 @@ namespace Game.GameObjects
 		/// </summary>
 		public static void ReleaseAimations()
 		{
+			if( m_GoomieAnims == null )
+				return;
+			
 			foreach( CharacterAnimation c in m_GoomieAnims )
 			{
 				GameObject.Destroy( c.gameObject );

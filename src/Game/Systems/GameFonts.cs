@@ -289,9 +289,7 @@ namespace Game.Systems
             m_FadeMove.alignment = TextAlignment.Left;
             m_FadeMove.color = ColorUtility.RGBToColor( 0xFEC30B );
             m_FadeMove.size = 26;
-            // This line sets m_LevelSelect again to the value it already has. m_FadeMove gets no
-            // sizeOffset.
-            m_LevelSelect.sizeOffset = -4.0f;
+            m_FadeMove.sizeOffset = -4.0f;
                         
             Debug.Log("Fonts initialized.");
         }

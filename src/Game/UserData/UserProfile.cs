@@ -391,14 +391,14 @@ namespace Game.UserData
         }
 
         /// <summary>
-        /// Replaces the level array with the saved length, so a level count that has changed since
-        /// the save is taken from the file.
+        /// Fills the saved levels into the array that ResetProfile sized to the stage, so levels
+        /// added since the save start fresh; a longer saved array replaces it.
         /// </summary>
         public void Deserialize(BinaryReader br)
         {
             int levelCount = br.ReadInt32();
 
-            userLevelData = new UserLevelData[levelCount];
+            if (levelCount > userLevelData.Length) { userLevelData = new UserLevelData[levelCount]; }
             for (int i = 0; i < levelCount; i++)
             {
                 userLevelData[i] = new UserLevelData();

@@ -218,6 +218,7 @@ namespace Game.UserInterface
 
         void resetKeys()
         {
+            m_TargetsFound = 0;
             for (int i=0; i < m_Keys.Count; i++)
             {
                 m_Keys[i].isOn=false;

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System.Xml;
+using System.Globalization;
 using Engine.Core.Graphics;
 using Engine.Systems;
 
@@ -41,10 +42,10 @@ namespace Engine.Systems.LocalAssets
 				metaData.size = new Vector2(0.0f, 0.0f);
 				
 				if (node.Attributes["SizeX"] != null)
-					metaData.size.x = float.Parse(node.Attributes["SizeX"].Value);
+					metaData.size.x = float.Parse(node.Attributes["SizeX"].Value, CultureInfo.InvariantCulture);
 				
 				if (node.Attributes["SizeY"] != null)
-					metaData.size.y = float.Parse(node.Attributes["SizeY"].Value);
+					metaData.size.y = float.Parse(node.Attributes["SizeY"].Value, CultureInfo.InvariantCulture);
 					
 				// These two checks are independent, so when platform equals szDefaultPlatform one
 				// entry lands in both tables. A repeated Name overwrites, so the last matching
