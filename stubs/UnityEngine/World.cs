@@ -335,7 +335,7 @@ namespace UnityEngine
 				Material mat = original as Material;
 				if (!ReferenceEquals(mat, null))
 					return new Material(mat);
-				return (Object)CloneAsset(original);
+				return CloneAsset(original);
 			}
 
 			Dictionary<Object, Object> map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
@@ -348,10 +348,10 @@ namespace UnityEngine
 			foreach (KeyValuePair<Component, Component> p in pairs)
 				CopyFields(p.Key, p.Value, map);
 			RefreshActivation(root);
-			return ReferenceEquals(srcComp, null) ? root : (Object)map[srcComp];
+			return ReferenceEquals(srcComp, null) ? root : map[srcComp];
 		}
 
-		static object CloneAsset(Object original)
+		static Object CloneAsset(Object original)
 		{
 			MethodInfo clone = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic);
 			Object copy = (Object)clone.Invoke(original, null);
