@@ -1,5 +1,6 @@
 using System.Reflection;
 using Engine.Core.Graphics;
+using Game.Systems;
 using UnityEngine;
 
 /// <summary>
@@ -29,10 +30,9 @@ public static class Scenes
 		GameObject splash = GraphicsUtility.CreateQuad();
 		splash.name = "Splash";
 		splash.transform.position = new Vector3(0, 0, 10);
-		splash.transform.localScale = new Vector3(768, 1024, 1);
-		Renderer splashRenderer = splash.renderer;
+		splash.transform.localScale = new Vector3(GameConstants.SCREEN_WIDTH, GameConstants.SCREEN_HEIGHT, 1);
 
-		SetField(new GameObject("Main").AddComponent<Main>(), "m_Splash", splashRenderer);
+		SetField(new GameObject("Main").AddComponent<Main>(), "m_Splash", splash.renderer);
 	}
 
 	public static void BuildMainMenu()

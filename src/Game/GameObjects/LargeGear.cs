@@ -758,7 +758,7 @@ namespace Game.GameObjects
 				UserProfile.GetUserLevel(m_CurrentLevel).BestMoves = m_nMoves;
 			}
 			
-			List<GameTrophy> alreadyFoundTrophies = new List<GameTrophy>( );
+			List<GameTrophy> newTrophies = new List<GameTrophy>( );
 
 			foreach( GameTrophy gt in GameData.trophies )
 			{
@@ -774,7 +774,7 @@ namespace Game.GameObjects
 					case("SaveGoomy_1"):
 						{
 		                    UserProfile.AddCollectedTrophy(gt.id);
-		                    alreadyFoundTrophies.Add( gt );
+		                    newTrophies.Add( gt );
 	                    break;
 					}
 					
@@ -782,7 +782,7 @@ namespace Game.GameObjects
 					{
 						if( UserProfile.TotalStarsAchieved() >= 25 )
 						{
-							alreadyFoundTrophies.Add( gt );
+							newTrophies.Add( gt );
 		                    UserProfile.AddCollectedTrophy(gt.id);
 						}
 						break;
@@ -797,7 +797,7 @@ namespace Game.GameObjects
 						
 						if( UserProfile.GetUserStage(m_CurrentLevel.stage).GetLevelsComplete() >= 25 )
 						{
-							alreadyFoundTrophies.Add( gt );
+							newTrophies.Add( gt );
 		                    UserProfile.AddCollectedTrophy(gt.id);
 						}
 						break;
@@ -810,7 +810,7 @@ namespace Game.GameObjects
 						
 						if( UserProfile.GetUserStage(m_CurrentLevel.stage).GetLevelsComplete() >= 25 )
 						{
-							alreadyFoundTrophies.Add( gt );
+							newTrophies.Add( gt );
 		                    UserProfile.AddCollectedTrophy(gt.id);
 						}
 						break;
@@ -823,7 +823,7 @@ namespace Game.GameObjects
 						
 						if( (UserProfile.GetUserStage(m_CurrentLevel.stage).GetLevelsComplete() >= 25) )
 						{
-							alreadyFoundTrophies.Add( gt );
+							newTrophies.Add( gt );
 		                    UserProfile.AddCollectedTrophy(gt.id);
 						}
 						break;
@@ -833,7 +833,7 @@ namespace Game.GameObjects
 					{
 						if( UserProfile.TotalStarsAchieved() >= 50)
 						{
-							alreadyFoundTrophies.Add( gt );
+							newTrophies.Add( gt );
 		                    UserProfile.AddCollectedTrophy(gt.id);
 						}
 						break;
@@ -843,7 +843,7 @@ namespace Game.GameObjects
 					{
 						if( UserProfile.TotalStarsAchieved() >= 75)
 						{
-							alreadyFoundTrophies.Add( gt );
+							newTrophies.Add( gt );
                         	UserProfile.AddCollectedTrophy(gt.id);
 						}
 						break;
@@ -853,7 +853,7 @@ namespace Game.GameObjects
 						{
 							if( GameManager.collectables > 0 )
 							{
-								alreadyFoundTrophies.Add( gt );
+								newTrophies.Add( gt );
 								UserProfile.AddCollectedTrophy(gt.id);
 							}
 							break;
@@ -867,7 +867,7 @@ namespace Game.GameObjects
 						
 						if( totalComplete >= 75 )
 						{
-							alreadyFoundTrophies.Add( gt );
+							newTrophies.Add( gt );
                          	UserProfile.AddCollectedTrophy(gt.id);
 						}
 						break;
@@ -875,30 +875,30 @@ namespace Game.GameObjects
 				}
 			}
 			
-			Debug.Log("Trophies found " + alreadyFoundTrophies.Count );
+			Debug.Log("Trophies found " + newTrophies.Count );
 			
-			if( alreadyFoundTrophies.Count > 0 )
+			if( newTrophies.Count > 0 )
 			{
 				AudioManager.PlaySound( LocalResources.CreateAsset("Audio","slot_machine_win_22") as AudioClip, false, Vector3.zero, null, "Sound", 1.0F, 0.0F );
 			}
 			
 			// Only the first popup gets true for its second argument. The profile is saved once,
 			// after all awards.
-			for( int i = 0; i < alreadyFoundTrophies.Count; ++i )
+			for( int i = 0; i < newTrophies.Count; ++i )
 			{
 				//when complete tell the user that they found a trophy
 				GUISystemOld.AddModalWindow(
 
 					//create the alert box
 					new CollectedTrophy( 
-						alreadyFoundTrophies[i].description, i == 0 )
+						newTrophies[i].description, i == 0 )
 
 				);
 			}
 			
 			UserProfile.Save( );
 			
-			return alreadyFoundTrophies.Count > 0;
+			return newTrophies.Count > 0;
 		}
 		
 		/// <summary>

@@ -130,17 +130,17 @@ namespace Game.Menus
             levelWindow.x = -GameConstants.SCREEN_WIDTH / 2;
             levelWindow.y = -GameConstants.SCREEN_HEIGHT / 2;
 
-            float xMod,xSteam,ySteam;
+            float xMod,xStep,yStep;
             xMod = 50;
-            xSteam = 115;
-            ySteam = 125;
+            xStep = 115;
+            yStep = 125;
 
             // Layouts with a resolution offset other than 1 use wider margins and tighter spacing.
             if (Main.ResOffset != 1)
             {
                 xMod = 90;
-                xSteam = 100;
-                ySteam = 100;
+                xStep = 100;
+                yStep = 100;
             }
 
             GUIButtonOld levelBtn = GUIUtil.CreateButton("LevelBtn", 0, 100 * (index + 1), "Buttons", "levelbase", null, null, 0, 0, true);
@@ -148,8 +148,8 @@ namespace Game.Menus
             levelBtn.userData = levelData;
             // Levels are laid out five per row. For example, index 7 is in column 2 and row 1, so
             // with ResOffset 1 its y is 325 + 125 = 450.
-            levelBtn.x = xMod + (levelBtn.width + ((index % 5) * xSteam));
-            levelBtn.y = 325f + ((index / 5) * ySteam);
+            levelBtn.x = xMod + (levelBtn.width + ((index % 5) * xStep));
+            levelBtn.y = 325f + ((index / 5) * yStep);
             levelWindow.AddWindow(levelBtn);
 
             m_buttons.Add(levelBtn);

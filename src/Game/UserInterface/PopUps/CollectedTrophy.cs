@@ -18,7 +18,7 @@ namespace Game.UserInterface.PopUps
 		public CollectedTrophy(string szDescription, bool bFirst)
 		{
 			m_bFirst = bFirst;
-			GUIWindowOld background = GUIUtil.CreateBackground(17, -1, 35);
+			GUIWindowOld background = GUIUtil.CreateBackground(GUIUtil.MEDIUM_BACKGROUND, -1, 35);
 			background.container.gameObject.AddComponent<AspectScaler>().window = background;
 			background.x = GameConstants.SCREEN_WIDTH / 2;
 			background.y = GameConstants.SCREEN_HEIGHT * .45f;
